@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using FenleVio.Common;
+using FenleVio.Data;
+using FenleVio.Data.BimEntity;
+using FenleVio.Data.CadData;
+using FenleVio.Data.CadData.Entity;
+using FenleVio.Geo;
+using FenleVio.VelleRa;
+
+namespace FenleVio.Logic
+{
+    /// <summary>
+    /// Places scaffold poles with their base pads, then each pole's attached member entities.
+    /// </summary>
+    class CBimCreateEnt_LiGan : CBimCreateEnt_Base
+    {
+        public override bool DoCreateSimGj(Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        {
+            List<CBimEntity> euList = componentInfo.BimEntityArr;
+            foreach (CBimEntity entity in euList)
+            {
+                if (entity.GetType() != typeof(CBimEntity_LiGan))
+                {
+                    continue;
+                }
+
+                CBimEntity_LiGan pLigGan = (CBimEntity_LiGan)entity;
+                //生成立杆
+                {
+                    // The pole and the pad are looked up separately, so a pad is still placed when
+                    // no pole family is found, and the reverse.
+                    FamilySymbol wallStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "立杆", entity);
+                    if (wallStyle != null)
+                    {
+                        if (!wallStyle.IsActive)
+                        {
+                            wallStyle.Activate();
+                        }
+                        // Insert points are held in millimetres; each coordinate is converted to
+                        // feet.
+                        XYZ LGInsertPt = pLigGan.InterPt;
+                        XYZ LGDbInsertPt = new XYZ(Unit.mmToFeet(LGInsertPt.X), Unit.mmToFeet(LGInsertPt.Y), Unit.mmToFeet(LGInsertPt.Z));
+                        Autodesk.Revit.DB.FamilyInstance insFamily = m_ReviteDoc.Create.NewFamilyInstance(LGDbInsertPt,
+                            wallStyle, simLevelInfo.FloorLevel,
+                             Autodesk.Revit.DB.Structure.StructuralType.Column);
+                        if (insFamily != null)
+                        {
+
+
+                            // Parameters are found by name; a family without this name keeps its
+                            // default value and no error is raised.
+                            Parameter pLevelPar = insFamily.LookupParameter("立杆高度");
+                            if (pLevelPar != null)
+                            {
+                                pLevelPar.Set(Unit.mmToFeet(pLigGan.GetLgHeight()));
+                            }
+
+                        }
+                    }
+                }
+                  //生成垫板
+                {
+                    FamilySymbol wallStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "垫板", entity);
+                    if (wallStyle != null)
+                    {
+                        if (!wallStyle.IsActive)
+                        {
+                            wallStyle.Activate();
+                        }
+                        // The pad goes at its own insert point, not the pole's, and is also placed
+                        // as a column-type instance.
+                        XYZ DbInsertPt = pLigGan.DbInsertPt;
+                        XYZ DbDbInsertPt = new XYZ(Unit.mmToFeet(DbInsertPt.X), Unit.mmToFeet(DbInsertPt.Y), Unit.mmToFeet(DbInsertPt.Z));
+                        Autodesk.Revit.DB.FamilyInstance insFamily = m_ReviteDoc.Create.NewFamilyInstance(DbDbInsertPt,
+                            wallStyle, simLevelInfo.FloorLevel,
+                             Autodesk.Revit.DB.Structure.StructuralType.Column);
+                        if (insFamily != null)
+                        {
+                            Parameter pHPar = insFamily.LookupParameter("厚度");
+                            if (pHPar != null)
+                            {
+
+                                // Pad thickness and size come from static values, so every pad in
+                                // the run is the same; length and width both use dblMuDbanCK,
+                                // which gives a square pad.
+                                pHPar.Set(Unit.mmToFeet(CBimEntity_LiGan.dblMuDbanHd));
+                            }
+                            Parameter pLPar = insFamily.LookupParameter("长度");
+                            if (pLPar != null)
+                            {
+                                pLPar.Set(Unit.mmToFeet(CBimEntity_LiGan.dblMuDbanCK));
+                            }
+                            Parameter pWPar = insFamily.LookupParameter("宽度");
+                            if (pWPar != null)
+                            {
+                                pWPar.Set(Unit.mmToFeet(CBimEntity_LiGan.dblMuDbanCK));
+                            }
+                        }
+                    }
+                }
+                //生成杆件
+                CBimEntity_SimComponentEnt[] arrComponentEnt = pLigGan.SimComponentEntArr;
+                // Member entities are created even when neither family symbol was found.
+                if (arrComponentEnt != null)
+                {
+                    foreach (CBimEntity_SimComponentEnt pSecGj in arrComponentEnt)
+                    {
+                        CreateSimComponentGj(m_ReviteDoc, simLevelInfo, pLigGan, pSecGj);
+                    }
+                }
+
+            }
+            return true;
+        }
+    }
+}
