@@ -1,4 +1,3 @@
-using CPMDB_Solution;
 
 namespace FenleVio.Data
 {

@@ -3,8 +3,6 @@ using Autodesk.Revit.DB;
 using FenleVio.Common;
 using FenleVio.Data;
 using FenleVio.Data.BimEntity;
-using FenleVio.Data.CadData;
-using FenleVio.Data.CadData.Entity;
 using FenleVio.Geo;
 using FenleVio.VelleRa;
 

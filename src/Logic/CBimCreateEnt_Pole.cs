@@ -104,7 +104,7 @@ namespace FenleVio.Logic
                         Parameter paraHeightOffsetValue = pillar.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
                         if (paraHeightOffsetValue != null)
                         {
-                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetTopBG());
+                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetBottomBG());
                             paraHeightOffsetValue.Set(dPaiHu);
                         }
 
@@ -119,7 +119,7 @@ namespace FenleVio.Logic
                         Parameter paraHeightOffsetValue_TopOffet = pillar.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);
                         if (paraHeightOffsetValue_TopOffet != null)
                         {
-                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetBottomBG());
+                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetTopBG());
                             paraHeightOffsetValue_TopOffet.Set(dPaiHu);
                         }
 

@@ -324,6 +324,8 @@ namespace FenleVio.Logic
 
         public bool ShowErrorLog()
         {
+            Form_ErrorLog dlg_errorLog = new Form_ErrorLog();
+            dlg_errorLog.ShowDialog();
             return true;
         }
         #endregion

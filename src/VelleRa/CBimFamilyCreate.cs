@@ -9,10 +9,8 @@ using FenleVio.Data.BimEntity;
 using FenleVio.VectorGraphic;
 using System.Collections;
 using FenleVio.Common;
-using FenleVio.Work;
 using FenleVio.Data;
 using FenleVio.VelleRa.JMAlignment;
-using FenleVio.VelleRa.GGAlignment;
 
 namespace FenleVio.VelleRa
 {

@@ -71,6 +71,7 @@ namespace FenleVio.VelleRa
                     Unit.GetSysDataPath(out sDataPath);
                     // With iAnZhuID 3 the file is the data path plus \Temp\AnZhu_3.rfa.
                     string sSimAnZhuRftPath = String.Format("{0:s}\\Temp\\{1:s}.rfa", sDataPath, sSimFmlyRftName);
+                    Directory.CreateDirectory(sDataPath + "\\Temp");
                     // SaveAs throws when the target file exists, so a file left by an earlier run
                     // is removed first.
                     File.Delete(sSimAnZhuRftPath);

@@ -10,7 +10,6 @@ using FenleVio.VectorGraphic;
 using FenleVio.Common;
 using FenleVio.VelleRa.JMAlignment;
 using System.IO;
-using FenleVio.Work;
 namespace FenleVio.VelleRa
 {
     /// <summary>

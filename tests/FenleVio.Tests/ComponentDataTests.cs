@@ -1,0 +1,84 @@
+using System.Linq;
+using Xunit;
+using FenleVio.Data;
+using FenleVio.VectorGraphic;
+
+namespace FenleVio.Tests
+{
+    // 作业3: 读取所选构件类型的构件参数和矢量图
+    public class ComponentDataTests
+    {
+        /// <summary>Opens the model and reads the chosen types as the import does.</summary>
+        internal static void Load(string sPath, params int[] comTypeArr)
+        {
+            TestModel.Open(sPath);
+            Assert.True(CBIMDataInterface.Instance().InitAllComponentInfo(comTypeArr.ToList()));
+        }
+
+        internal static CBimComponentInfo Com(string sComName)
+        {
+            return CBIMDataInterface.Instance().ComTypeInfoArr.SelectMany(t => t.ComponentInfoArr).Single(c => c.ComName == sComName);
+        }
+
+        static string Parm(string sComName, string sParmName)
+        {
+            string sValue = null;
+            Com(sComName).GetParmValue(sParmName, ref sValue);
+            return sValue;
+        }
+
+        [Fact]
+        public void BaseParm_OverriddenPerComponent_NotByEmpty()
+        {
+            Load(TestModel.BuildSample("UPDATE comparmsset_base SET parmvalue = 'x' WHERE parmname = '备注';"), 301, 304);
+            Assert.Equal("200", Parm("Q1", "墙厚"));   // override 'Empty'
+            Assert.Equal("240", Parm("Q2", "墙厚"));
+            Assert.Equal("", Parm("Q1", "备注"));      // parmtype 2 is not read
+        }
+
+        [Fact]
+        public void PackedParms_Decoded_AndVectorIdsWithExtraB()
+        {
+            string[] vectorIdArr = { "10611", "10511", "11201" };
+            string sSql = "";
+            for (int i = 0; i < vectorIdArr.Length; i++)
+            {
+                sSql += string.Format("INSERT INTO component (id, comtype, floorid, comname, vectorparm) VALUES ({0}, 101, 1, 'X{0}', "
+                    + "CAST(replace(replace('parmname|parmvalue;B|300;H|700', '|', char(9)), ';', char(10)) AS BLOB));"
+                    + "INSERT INTO comparmsset_comid (comid, subcomtype, parmname, parmvalue, invalidmsg) VALUES ({0}, 0, 'VectorId', '{1}', '');",
+                    20 + i, vectorIdArr[i]);
+            }
+            Load(TestModel.BuildSample(sSql), 101);
+            Assert.Equal(new[] { "10101", "250", "500" }, new[] { Parm("KL1", "VectorId"), Parm("KL1", "B"), Parm("KL1", "H") });
+            for (int i = 0; i < vectorIdArr.Length; i++)
+            {
+                Assert.Equal(new[] { "200", "700" }, new[] { Parm("X" + (20 + i), "B"), Parm("X" + (20 + i), "H") });
+            }
+        }
+
+        [Fact]
+        public void UnchosenTypeSkipped_UnknownTypeGetsNoEntities()
+        {
+            Load(TestModel.BuildSample("INSERT INTO component (id, comtype, floorid, comname) VALUES (20, 999, 1, 'U1');"
+                + "INSERT INTO sim_floor_1 (comid, objid, handle) VALUES (20, 1, '1F1');"), 999, 201);
+            Assert.Equal(new[] { 201, 999 }, CBIMDataInterface.Instance().ComTypeInfoArr.Select(t => t.ComType));
+            Assert.Null(CBIMDataInterface.Instance().GetBimComType(101));
+            Assert.Empty(Com("U1").BimEntityArr);
+            Assert.Single(Com("KZ1").BimEntityArr);
+        }
+
+        [Fact]
+        public void StoredVectorGraphic_ReadBackWithComponentParms()
+        {
+            Load(TestModel.BuildSample(), 201);
+            CPMVectorEntityInfo entityInfo = CBIMDataInterface.Instance().GetBimComType(201).ComponentInfoArr
+                .Single(c => c.ComName == "KZ2").GetEntityInfo();
+            Assert.Equal(new[] { "600", "400" }, new[] { entityInfo.VectorLength, entityInfo.VectorWidth });
+            var face = Assert.IsType<CPMVectorEntityInfo_JM>(Assert.Single(entityInfo.VectorDrawInfo));
+            Assert.Equal(4, face.BianArr.Count);
+            var edge = Assert.IsType<CPMVectorEntityInfo_Line>(face.BianArr[1]);
+            Assert.Equal("400/2,-600/2,0;400/2,600/2,0", string.Join(",", edge.PtStart.PtX, edge.PtStart.PtY, edge.PtStart.PtZ)
+                + ";" + string.Join(",", edge.PtEnd.PtX, edge.PtEnd.PtY, edge.PtEnd.PtZ));
+        }
+    }
+}
