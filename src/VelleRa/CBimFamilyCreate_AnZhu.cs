@@ -69,9 +69,10 @@ namespace FenleVio.VelleRa
 
                     string sDataPath = "";
                     Unit.GetSysDataPath(out sDataPath);
-                    // With iAnZhuID 3 the file is the data path plus \Temp\AnZhu_3.rfa.
-                    string sSimAnZhuRftPath = String.Format("{0:s}\\Temp\\{1:s}.rfa", sDataPath, sSimFmlyRftName);
-                    Directory.CreateDirectory(sDataPath + "\\Temp");
+                    // With iAnZhuID 3 the file is the data path plus \temp\AnZhu_3.rfa, in the folder
+                    // CBimFamilyFactory writes the other families to.
+                    string sSimAnZhuRftPath = String.Format("{0:s}\\temp\\{1:s}.rfa", sDataPath, sSimFmlyRftName);
+                    Directory.CreateDirectory(sDataPath + "\\temp");
                     // SaveAs throws when the target file exists, so a file left by an earlier run
                     // is removed first.
                     File.Delete(sSimAnZhuRftPath);
