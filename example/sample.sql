@@ -1,8 +1,8 @@
 -- 示例模型 (run after src/Data/pbim-schema.sql):
 --   sqlite3 example/sample.pbim < src/Data/pbim-schema.sql && sqlite3 example/sample.pbim < example/sample.sql
 -- Millimetres. Floor 1 "1" (elevation 0) holds one bay 6000 x 6000 and the grid; floor 2 "2~3" is a
--- range (storeys 2 and 3) with one column. Deliberate mistake: beam KL3 has vector id 10112, for
--- which no system family template exists (logged as 系统族缺少:10112).
+-- range (storeys 2 and 3) with one column and one straight wall. Deliberate mistake: beam KL3 has
+-- vector id 10112, for which no system family template exists (logged as 系统族缺少:10112).
 
 INSERT INTO floor (id, lcmc, ldmbg, cs, cg, showid) VALUES
  (1, '1', 0, 1, '3000', 1),
@@ -24,7 +24,8 @@ INSERT INTO component (id, comtype, floorid, comname, vectorparm) VALUES
  (12, 602, 1, 'C1', 'B|1500;H|1500'),     -- window 60201 in Q2
  (13, 1001, 1, 'HG1', NULL),              -- scaffold horizontal tube, fastener
  (14, 1002, 1, 'LG1', NULL),              -- scaffold vertical tube, pad, fastener
- (15, 201, 2, 'KZ3', 'B|500;H|500');      -- column on the range floor 2~3
+ (15, 201, 2, 'KZ3', 'B|500;H|500'),      -- column on the range floor 2~3
+ (16, 304, 2, 'Q3', NULL);                -- brick wall on the range floor 2~3
 UPDATE component SET vectorparm = CAST(replace(replace('parmname|parmvalue;' || vectorparm, '|', char(9)), ';', char(10)) AS BLOB)
  WHERE vectorparm IS NOT NULL;
 
@@ -71,7 +72,7 @@ CREATE TABLE sim_floor_string_2 (id INTEGER PRIMARY KEY, value TEXT);
 INSERT INTO sim_floor_1 (comid, objid, handle) VALUES
  (1, 1, '1F1'), (2, 2, '1F2'), (3, 3, '1F3'), (4, 4, '1F4'), (5, 5, '1F5'), (6, 6, '1F6'), (7, 7, '1F7'),
  (8, 8, '1F8'), (9, 9, '1F9'), (10, 10, '1FA'), (11, 11, '1FB'), (12, 12, '1FC'), (13, 13, '1FD'), (14, 14, '1FE');
-INSERT INTO sim_floor_2 (comid, objid, handle) VALUES (15, 1, '2F1');
+INSERT INTO sim_floor_2 (comid, objid, handle) VALUES (15, 1, '2F1'), (16, 2, '2F2');
 
 -- Detail parameters, one row each: (floor, objid, key, value). The key's range gives the type and so
 -- the value table; the staging row's rowid becomes both the map id and the valueid. Objects 1-14 are
@@ -102,7 +103,9 @@ INSERT INTO parm (floorid, objid, key, v) VALUES
  (1, 900, 40028, 'A,-1000,0,7000,0;B,-1000,6000,7000,6000'),      -- grid HOR: name,x1,y1,x2,y2[,bulge]
  (1, 900, 40029, '1,0,-1000,0,7000;2,6000,-1000,6000,7000'),      -- VER
  (1, 900, 40031, 'R1,-1000,8000,7000,8000,0.2'),                  -- ARC
- (2, 1, 10014, 0), (2, 1, 10015, 3000);                           -- KZ3
+ (2, 1, 10014, 0), (2, 1, 10015, 3000),                           -- KZ3
+ (2, 2, 60003, 101), (2, 2, 10025, 0), (2, 2, 10026, 3000), (2, 2, 10027, 0), (2, 2, 10028, 3000),  -- Q3 Di/Ding from its storey
+ (2, 101, 3, 2);
 INSERT INTO parm (floorid, objid, key, x, y, z) VALUES
  (1, 1, 20004, 0, 0, 0), (1, 1, 20005, 1, 0, 0),                 -- KZ1 BasePt, VctX
  (1, 2, 20004, 6000, 0, 0), (1, 2, 20005, 0, 1, 0),
@@ -123,7 +126,8 @@ INSERT INTO parm (floorid, objid, key, x, y, z) VALUES
  (1, 201, 20028, 0, 0, 1), (1, 202, 20028, 0, 0, 1),             -- OuterComVectorY
  (1, 301, 20003, -500, -500, 1800), (1, 301, 20004, 1, 0, 0), (1, 301, 20028, 0, 1, 0),  -- eSolid_BasePt, eSolid_ExtVer
  (1, 302, 20003, -500, -500, 1800), (1, 302, 20004, 0, 0, 1), (1, 302, 20028, 0, 1, 0),
- (2, 1, 20004, 0, 0, 0), (2, 1, 20005, 1, 0, 0);
+ (2, 1, 20004, 0, 0, 0), (2, 1, 20005, 1, 0, 0),
+ (2, 101, 20003, 0, 0, 0), (2, 101, 20004, 6000, 0, 0);
 
 INSERT INTO sim_floor_int_1 SELECT rowid, v FROM parm WHERE floorid = 1 AND (key < 10001 OR key >= 60001);
 INSERT INTO sim_floor_double_1 SELECT rowid, v FROM parm WHERE floorid = 1 AND key >= 10001 AND key < 20001;

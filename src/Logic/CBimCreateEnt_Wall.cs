@@ -174,10 +174,10 @@ namespace FenleVio.Logic
 
                 //根据梁边线位置，计算出对应的上下表面
                 //上下表面比梁的线多了个来回线
-                XYZ wallStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(anwang.GetStartDiBg()));
-                XYZ wallEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(anwang.GetEndDiBg()));
-                XYZ wallDEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(anwang.GetEndDingBg()));
-                XYZ wallDStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(anwang.GetStartDingBg()));
+                XYZ wallStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetStartDiBg()));
+                XYZ wallEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetEndDiBg()));
+                XYZ wallDEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetEndDingBg()));
+                XYZ wallDStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetStartDingBg()));
 
                 CBimBorder borderDi = new CBimBorder(wallStart, wallEnd, borderLiang.Bugle);
 

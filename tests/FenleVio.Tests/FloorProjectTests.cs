@@ -115,10 +115,15 @@ namespace FenleVio.Tests
         }
 
         [Fact]
-        public void RangeFloor_ColumnOnEachOfItsStoreys()
+        public void RangeFloor_ColumnAndWallOnEachOfItsStoreys()
         {
             Document doc = BuildFloor(2);
+            var listing = Listing(doc);
             Assert.Equal(new[] { "KZ3_500*500 1+0 1+3000", "KZ3_500*500 2+0 2+3000" }, Elems<FamilyInstance>(doc).Select(Column));
+            // Q3's Di/Ding (0, 3000) are measured from each storey's level
+            Assert.Equal(new[] { "1+0 curve line 0 0 3000  6000 0 3000", "2+0 curve line 0 0 6000  6000 0 6000" }, Elems<Wall>(doc)
+                .Select(w => $"{doc.GetElement(new ElementId(int.Parse(Pick(listing, w, "level").Split(' ')[1]))).Name}+{Parm(w, WALL_BASE_OFFSET)}"
+                    + $" {Pick(listing, w, "curve").Split('|')[0]}"));
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using FenleVio.Geo;
 namespace FenleVio.Data.BimEntity
 {
     /// <summary>
-    /// 墙: 中心线(第一段), 起点/终点的底标高和顶标高(毫米, 墙轮廓的Z值); 门窗按墙的句柄找到墙
+    /// 墙: 中心线(第一段), 起点/终点的底标高和顶标高(毫米, 从所在楼层的标高量起); 门窗按墙的句柄找到墙
     /// </summary>
     class CBimEntity_Wall : CBimEntity
     {
