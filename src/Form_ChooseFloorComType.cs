@@ -78,8 +78,10 @@ namespace FenleVio
                 TreeNodeData_ComType comTypeInfo;
                 foreach(TreeNode comTypeNode in comTypeNodeList)
                 {
-                    // Every leaf here has a TreeNodeData_ComType Tag. The untagged root is created
-                    // only when the list is non-empty, so it always has children.
+                    // Every leaf but the untagged root has a TreeNodeData_ComType Tag. The root is
+                    // a leaf when no entry reached it (all ComTypes below 100), and is passed over.
+                    if (comTypeNode.Tag == null)
+                        continue;
                     comTypeInfo = (TreeNodeData_ComType)comTypeNode.Tag;
                     m_iComtypeAry.Add(comTypeInfo.ComType);
                 }

@@ -64,6 +64,9 @@ namespace FenleVio
             // failure. It stays null, and no log is shown, if the failure comes before the first
             // floor document.
             CBimRevitInputOpr input = null;
+            // The progress window and the floor document being built are closed on a failure too.
+            CProgressDlg_Control progressDlg = null;
+            Document newdoc = null;
             try
             {
                 CBIMDataInterface.Instance().SetDataBasePath(true, sStrDbFileName);
@@ -79,7 +82,7 @@ namespace FenleVio
 
                 CProgressDlg_Control.CProgressInfo progressInfo = new CProgressDlg_Control.CProgressInfo();
                 progressInfo.m_strMsgInfo = "正在生成，请稍后...";
-                CProgressDlg_Control progressDlg = new CProgressDlg_Control();
+                progressDlg = new CProgressDlg_Control();
                 progressDlg.SetProgressInfo(progressInfo);
                 //首先将所有构件类型初始化参数
                 CBIMDataInterface.Instance().InitAllComponentInfo(dlg_comInfo.ComTypeArr);   
@@ -99,7 +102,7 @@ namespace FenleVio
                 // new project from the template.
                 for (iComTypeIndex = 0; iComTypeIndex < dlg_comInfo.FloorIdArr.Count; iComTypeIndex++)
                 {
-                    Document newdoc = uiapp.Application.NewProjectDocument(tlgfilepath + "\\Template\\DefaultCHSCHS.rte"); 
+                    newdoc = uiapp.Application.NewProjectDocument(tlgfilepath + "\\Template\\DefaultCHSCHS.rte"); 
                     using (Transaction trans = new Transaction(newdoc, "revit"))
                     {
                         trans.Start();
@@ -142,6 +145,7 @@ namespace FenleVio
                     // Each floor document is closed after saving, before it is linked into the
                     // main document below.
                     newdoc.Close();
+                    newdoc = null;
                     rvtFilePathArr.Add(sPath);
                 }
                 CCADHandle2ObjectOpr.Release();
@@ -177,8 +181,12 @@ namespace FenleVio
             }
             catch (Exception ex)
             {
-                // Any exception is only reported. Execution then falls through to the shared
-                // cleanup, and the command still returns Succeeded.
+                // Any exception closes what is open and is reported. Execution then falls through
+                // to the shared cleanup, and the command still returns Succeeded.
+                if (newdoc != null)
+                    newdoc.Close(false);
+                if (progressDlg != null)
+                    progressDlg.CloseProcess();
                 TaskDialog.Show("error", "请检查是否中间文件有错误。" + ex.Message);
             }
 

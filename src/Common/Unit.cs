@@ -116,8 +116,8 @@ namespace FenleVio.Common
         /// </summary>
         public static string DoubleToString(double dValue, int iNum)
         {
-            // Always three decimals: 2.34567 gives "2.346" and 1.5 gives "1.500".
-            string st = String.Format("{0:F3}", Math.Round(dValue, 3));
+            // iNum decimals: with 3, 2.34567 gives "2.346" and 1.5 gives "1.500".
+            string st = String.Format("{0:F" + iNum + "}", Math.Round(dValue, iNum));
             return st;
         }
 

@@ -129,8 +129,9 @@ namespace FenleVio.Geo
             double dLength = startPt.DistanceTo(entPt);
 
             // This is half the included angle, since a bulge is the tangent of a quarter of it:
-            // bulge 1 gives π/2, a half circle.
-            double dAngle = angle;
+            // bulge 1 gives π/2, a half circle. Its size alone counts here; the sign of the bulge
+            // only picks the side below.
+            double dAngle = Math.Abs(angle);
             //计算圆心到起点的长度
             double dDis = dLength / 2;
             double dDisCenter = 0;
@@ -146,8 +147,7 @@ namespace FenleVio.Geo
             {
                 // Below 90° this is radius minus centre distance, above 90° radius plus it. Either
                 // way it is the offset from the chord midpoint to the arc's middle point, |bulge|
-                // × half chord for a positive bulge: chord 2 with bulge 0.5 gives 0.5, with bulge
-                // 2 gives 2.
+                // × half chord: chord 2 with bulge 0.5 gives 0.5, with bulge 2 or -2 gives 2.
                 dDisCenter = Math.Abs((dDis / Math.Tan(dAngle)));
                 dDis_1 = Math.Abs((dDis / Math.Sin(dAngle)));
                 //大于90度

@@ -88,7 +88,7 @@ namespace FenleVio.Logic
                 IList<CompoundStructureLayer> layers = cs.GetLayers();
                 int nIdx = 0;
                 // Finds the first layer whose function is Structure. That core layer receives the
-                // slab width.
+                // slab width; a type with no such layer keeps its widths.
                 foreach (CompoundStructureLayer item in layers)
                 {
                     if (MaterialFunctionAssignment.Structure == item.Function)
@@ -103,7 +103,8 @@ namespace FenleVio.Logic
                 // When the width text is not a number, fWidth stays 0.
                 double.TryParse(sWidth, out fWidth);
 
-                cs.SetLayerWidth(nIdx, Unit.mmToFeet(fWidth));
+                if (nIdx < layers.Count)
+                    cs.SetLayerWidth(nIdx, Unit.mmToFeet(fWidth));
                 newFamySymb.SetCompoundStructure(cs);
             }
             return newFamySymb;
@@ -154,9 +155,10 @@ namespace FenleVio.Logic
                         forBaseOffset.Set(dis);
                     }
                 }
-                // Openings are cut after type and level are set. Formwork and fasteners follow for
-                // each slab.
-                BuildBanHole(m_ReviteDoc, tmpBan, ref floor);
+                // Openings are cut after type and level are set, and only in a slab that was
+                // created. Formwork and fasteners follow for each slab.
+                if (null != floor)
+                    BuildBanHole(m_ReviteDoc, tmpBan, ref floor);
                 if (tmpBan.SimMatEntArr != null)
                 {
                     foreach (CBimEntity_SimMatEnt item in tmpBan.SimMatEntArr)

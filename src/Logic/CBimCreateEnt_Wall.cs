@@ -113,7 +113,8 @@ namespace FenleVio.Logic
             {
                 IList<CompoundStructureLayer> aryLayer = compoundStructure.GetLayers();
                 int iCoreLayerIndex = 0;
-                // The core layer is the first layer whose function is Structure.
+                // The core layer is the first layer whose function is Structure. A type with no
+                // such layer keeps its widths.
                 foreach(CompoundStructureLayer layer in aryLayer)
                 {
                     if(MaterialFunctionAssignment.Structure == layer.Function)
@@ -129,7 +130,8 @@ namespace FenleVio.Logic
                 double dWallWidth = 0;
                 // A width that does not parse leaves dWallWidth at 0.
                 double.TryParse(sWallWidth, out dWallWidth);
-                compoundStructure.SetLayerWidth(iCoreLayerIndex, Unit.mmToFeet(dWallWidth));
+                if (iCoreLayerIndex < aryLayer.Count)
+                    compoundStructure.SetLayerWidth(iCoreLayerIndex, Unit.mmToFeet(dWallWidth));
                 // GetCompoundStructure returns a copy, so the new layer width takes effect only
                 // once it is set back on the type.
                 newFitWallType.SetCompoundStructure(compoundStructure);
@@ -188,7 +190,8 @@ namespace FenleVio.Logic
                     //创建弧形墙--传入的底边界一定是弧形线
                     //创建矩形墙--传入的底边界可以直线或弧线
                     double wallHeiht = wallDStart.Z - wallStart.Z;//墙高
-                    wall = Wall.Create(m_ReviteDoc, borderDi.GetCurve(), wallType.Id, simLevelInfo.FloorLevel.Id, wallHeiht, 0, true, false);
+                    // The base offset is the wall's bottom elevation above its storey's level.
+                    wall = Wall.Create(m_ReviteDoc, borderDi.GetCurve(), wallType.Id, simLevelInfo.FloorLevel.Id, wallHeiht, Unit.mmToFeet(anwang.GetStartDiBg()), true, false);
                 }
                 else
                 {//直线--需要创建多条线

@@ -183,6 +183,12 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>Closes; saving on close is not modelled, the add-in closes with false (without saving).</summary>
+        public bool Close(bool saveModified)
+        {
+            return Close();
+        }
+
         internal void PostFailure(FailureSeverity eSeverity, string sText, ElementId id)
         {
             m_Failures.Add(new FailureMessageAccessor(eSeverity, sText, id));

@@ -112,6 +112,12 @@ namespace FenleVio.Tests
             Assert.Equal(new[] { "A", "B", "1", "2", "R1" }, axis.AxisNameArr);
             Assert.Equal("(0, -1000, 0)-(0, 7000, 0)", Seg(axis.AxisBorderArr[2]));
             Assert.Equal(new[] { 0, 0, 0, 0, 0.2 }, axis.AxisBorderArr.Select(b => b.Bugle));
+
+            // R1 with bulge -2: clockwise over more than a half circle, radius 5000 round (3000, 11000)
+            TestModel.Open(TestModel.BuildSample("UPDATE sim_floor_string_1 SET value = replace(value, ',0.2', ',-2') WHERE value LIKE 'R1,%';"));
+            Arc arc = new CBimAxis(1).AxisBorderArr[4].GetArc_UnitFeet();
+            Assert.Equal(5000 * 4 * Math.Atan(2), arc.Length * 304.8, 3);
+            Assert.True(arc.Center.IsAlmostEqualTo(new XYZ(Unit.mmToFeet(3000), Unit.mmToFeet(11000), 0)));
         }
     }
 }

@@ -92,6 +92,13 @@ namespace FenleVio.Tests
                 wallArr.Select(w => $"{w.WallType.Name} {Mm(w.WallType.GetCompoundStructure().GetWidth())} {Parm(w, WALL_USER_HEIGHT_PARAM)}"));
             Assert.Equal("curve line 3000 0 0  3000 6000 0|curve line 3000 6000 0  3000 6000 2800|curve line 3000 0 3000  3000 6000 2800"
                 + "|curve line 3000 0 3000  3000 0 0", Pick(Listing(doc), wallArr[1], "curve"));
+
+            // Q2 an arc (bulge 0.5) from 500 up to 3000: it stands 500 above its level
+            doc = BuildFloor(1, "INSERT INTO sim_floor_parm_map_1 VALUES (1003, 106, 10003, 1003); INSERT INTO sim_floor_double_1 VALUES (1003, 0.5);"
+                + "UPDATE sim_floor_double_1 SET value = 500 WHERE id IN (SELECT valueid FROM sim_floor_parm_map_1 WHERE objid = 8 AND key IN (10025, 10027));");
+            Wall arcWall = Elems<Wall>(doc)[1];
+            Assert.StartsWith("curve arc ", Pick(Listing(doc), arcWall, "curve"));
+            Assert.Equal("500 2500", $"{Parm(arcWall, WALL_BASE_OFFSET)} {Parm(arcWall, WALL_USER_HEIGHT_PARAM)}");
         }
 
         [Fact]
