@@ -6,8 +6,9 @@ using System.Runtime.InteropServices;
 namespace FenleVio.Data
 {
     /// <summary>
-    /// Wraps a native table decoded from a packed parameter buffer. The native table is freed only
-    /// in the finalizer, and field names are cached after decoding.
+    /// Wraps a native table decoded from a packed parameter buffer. The native table is freed when
+    /// another buffer is decoded into this instance, or in the finalizer; field names are cached after
+    /// decoding.
     /// </summary>
     class CBimDataSetInterface
     {
@@ -22,7 +23,7 @@ namespace FenleVio.Data
         /// through String_FreeMem.
         /// </summary>
         [DllImport("PMGraphicGeoFunOpr.dll")]
-        protected static extern int VectorParmDataSet_Buf2TablePtr(byte[] pBuf, long lBufSize);
+        protected static extern IntPtr VectorParmDataSet_Buf2TablePtr(byte[] pBuf, long lBufSize);
 
         [DllImport("PMGraphicGeoFunOpr.dll")]
         protected static extern int DataSet_FieldCount(IntPtr pVectorParmTablePtr, ref int iFieldCount);
@@ -66,12 +67,13 @@ namespace FenleVio.Data
             }
 
             // A nonzero result is taken as the table handle; 0 means decoding failed and no fields
-            // are read.
-            long lPtr = VectorParmDataSet_Buf2TablePtr(pVectorParmBuf, vectorParmBufSize);
+            // are read. A table decoded before is freed.
+            IntPtr pTablePtr = VectorParmDataSet_Buf2TablePtr(pVectorParmBuf, vectorParmBufSize);
 
-            if (0 != lPtr)
+            if (IntPtr.Zero != pTablePtr)
             {
-                m_pTablePtr = new IntPtr(lPtr);
+                DataSet_FreeMem(m_pTablePtr);
+                m_pTablePtr = pTablePtr;
                 //解译表头信息
                 BuildFieldInfo();
                 return true;
@@ -82,6 +84,7 @@ namespace FenleVio.Data
         protected bool BuildFieldInfo()
         {
             int iFieldCount = 0;
+            m_FieldInfoArr.Clear();
             if (0 != DataSet_FieldCount(m_pTablePtr, ref iFieldCount))
             {
                 return false;

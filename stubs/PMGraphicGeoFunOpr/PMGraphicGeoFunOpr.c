@@ -5,8 +5,8 @@
  * names, each further line one row of tab-separated cells (empty lines are skipped, a trailing
  * '\r' is dropped). Tables are addressed by small integer handles (1, 2, ...); rows are 1-based.
  * Build: gcc -shared -fPIC -O2 -o libPMGraphicGeoFunOpr.so PMGraphicGeoFunOpr.c
- * Functions returning int give 0 on success and -1 on error, except
- * VectorParmDataSet_Buf2TablePtr, which gives the handle or 0.
+ * Functions returning int give 0 on success and -1 on error; VectorParmDataSet_Buf2TablePtr gives
+ * the handle (pointer-sized, as the import declares it) or 0.
  */
 #include <pthread.h>
 #include <stdint.h>
@@ -173,7 +173,7 @@ static char *CopyString(const char *pText)
 
 /* Decodes a packed table; returns its handle, or 0 for a null, empty or malformed buffer
    (a row whose cell count differs from the header's). */
-int VectorParmDataSet_Buf2TablePtr(const char *pBuf, int64_t lBufSize)
+intptr_t VectorParmDataSet_Buf2TablePtr(const char *pBuf, int64_t lBufSize)
 {
     PMTable *pTable = DecodeTable(pBuf, lBufSize);
     if (NULL == pTable)
