@@ -166,9 +166,14 @@ namespace FenleVio.Data
             XmlDocument aPMXmlDocument = new XmlDocument();
             // With no resolver, DTDs and external entities are not fetched while parsing.
             aPMXmlDocument.XmlResolver = null;
-            // Malformed XML throws XmlException here and is not caught. Rows already present are
-            // kept, and loaded rows are appended after them.
+            // Malformed XML throws XmlException here and is not caught, and the rows already
+            // present stay. With bAppend they are kept and loaded rows are appended after them;
+            // without it they are cleared first.
             aPMXmlDocument.LoadXml(sXMLBuf);
+            if (!bAppend)
+            {
+                Reset();
+            }
             XmlElement aDataRoot = aPMXmlDocument.DocumentElement;
             // 没有records
             if (aDataRoot == null)
@@ -647,11 +652,10 @@ namespace FenleVio.Data
         /// </summary>
         public bool ResetUpdate()
         {
-            // Only rows held in the deleted list are reset. Rows in m_SimRowArr are not touched
-            // here.
-            for (int i = 0; i < m_DelSimRowArr.Count; i++)
+            // Clears the new and modified flags of every row.
+            for (int i = 0; i < m_SimRowArr.Count; i++)
             {
-                m_DelSimRowArr[i].ResetUpdate();
+                m_SimRowArr[i].ResetUpdate();
             }
             return true;
         }

@@ -93,7 +93,7 @@ namespace FenleVio.Data
         }
 
         /// <summary>
-        /// 二进制字段不随SQL参数绑定, 按Blob单独更新
+        /// 二进制字段, 按Blob绑定更新
         /// </summary>
         public bool IsUpdateAsBlobFiled(int iCol)
         {

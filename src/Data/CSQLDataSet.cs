@@ -71,16 +71,20 @@ namespace FenleVio.Data
             }
 
             //  删除执行数据库-------------------------------------------------
-            DoDeleteActive(arrPKCol);
+            bool bRes = DoDeleteActive(arrPKCol);
 
             //  update 数据库-------------------------------------------------
-            DoMdfActive(arrPKCol);
+            bRes = DoMdfActive(arrPKCol) && bRes;
 
             // 增加执行数据库------------------------------------------------
-            DoInsertActive();
+            bRes = DoInsertActive() && bRes;
 
-            // The return value does not reflect individual statement failures. Those are only
-            // shown as message boxes.
+            // A statement that could not be prepared is shown as a message box and gives false;
+            // the change flags are then kept, so the changes can be written again.
+            if (!bRes)
+            {
+                return false;
+            }
             ResetUpdate();
 
             return true;
@@ -95,8 +99,8 @@ namespace FenleVio.Data
             CSQLTableCtrl PSqlTableCtrl = null;
 
             // The delete statement is prepared once, on the first row, and is rebound with new
-            // values for each row. If preparing fails, that row is skipped and the next row tries
-            // again.
+            // values for each row. If preparing fails, false is returned and the deleted rows are
+            // kept.
             bool bFirst = true;
             // 删除表
             for (int row = 0; row < m_DelSimRowArr.Count; row++)
@@ -131,7 +135,7 @@ namespace FenleVio.Data
                     {
                         string sdesc = string.Format("DoSqlUpdate():{0:s}",sql);
                         FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
-                        continue;
+                        return false;
                     }
                     bFirst = false;
                 }
@@ -170,7 +174,7 @@ namespace FenleVio.Data
                 // 执行删除操作
                 PSqlTableCtrl.Update();
             }
-            // The deleted list is emptied after the loop whether or not each delete ran.
+            // The deleted list is emptied once every delete has run.
             m_DelSimRowArr.Clear();
             return true;
         }
@@ -225,7 +229,7 @@ namespace FenleVio.Data
                         {
                             string sdesc=string.Format("DoSqlUpdate():{0:s}",sql);
                             FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
-                            continue;
+                            return false;
                         }
                         bFirst = false;
                     }
@@ -250,9 +254,14 @@ namespace FenleVio.Data
                                     PSqlTableCtrl.BindAsDouble(sFieldName, dValue);
                                 }
                                 break;
-                            // eBuf columns appear in the statement, but no value is bound for them
-                            // here.
+                            // eBuf columns are bound as blobs.
                             case CPMDataSet_CellBase.FieldType.eBuf:
+                                {
+                                    byte[] pBuf = null;
+                                    long lBufSize = 0;
+                                    aRowData.GetAsBlob(i, out pBuf, out lBufSize);
+                                    PSqlTableCtrl.BindAsBlob(sFieldName, pBuf);
+                                }
                                 break;
                             case CPMDataSet_CellBase.FieldType.eString:
                             default:
@@ -338,7 +347,7 @@ namespace FenleVio.Data
                             {
                                 string sdesc = string.Format("DoSqlUpdate():{0:s}",sql.ToString());
                                 FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
-                                continue;
+                                return false;
                             }
                             bFirst = false;
                         }
@@ -363,6 +372,12 @@ namespace FenleVio.Data
                                     }
                                     break;
                                 case CPMDataSet_CellBase.FieldType.eBuf:
+                                    {
+                                        byte[] pBuf = null;
+                                        long lBufSize = 0;
+                                        aRowData.GetAsBlob(fieldIndex, out pBuf, out lBufSize);
+                                        PSqlTableCtrl.BindAsBlob(viFieldName, pBuf);
+                                    }
                                     break;
                                 case CPMDataSet_CellBase.FieldType.eString:
                                 default:

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 using FenleVio.Data;
@@ -79,6 +80,48 @@ namespace FenleVio.Tests
             var edge = Assert.IsType<CPMVectorEntityInfo_Line>(face.BianArr[1]);
             Assert.Equal("400/2,-600/2,0;400/2,600/2,0", string.Join(",", edge.PtStart.PtX, edge.PtStart.PtY, edge.PtStart.PtZ)
                 + ";" + string.Join(",", edge.PtEnd.PtX, edge.PtEnd.PtY, edge.PtEnd.PtZ));
+        }
+
+        [Fact]
+        public void SQLDataSet_SavesBlobsOnce_FailsUnconnected_ReloadReplacesRows()
+        {
+            var dataSet = new CSQLDataSet { TableName = "t" };
+            dataSet.AddField("id", CPMDataSet_CellBase.FieldType.eNum);
+            dataSet.AddField("buf", CPMDataSet_CellBase.FieldType.eBuf);
+            dataSet.SetFieldPK(0);
+            int iRow = dataSet.InsertRow(0);
+            dataSet.SetAsInteger("id", iRow, 7);
+            dataSet.SetAsBlob("buf", iRow, new byte[] { 1, 0, 2 }, 3);
+            dataSet.SetConnectOpr(new CBimConnectOpr());   // never connected: nothing can be written
+            Assert.False(dataSet.DoUpdataSql());
+            Assert.True(dataSet.GetRowNew(iRow));
+
+            var connectOpr = new CBimConnectOpr();
+            Assert.True(connectOpr.ConnectDb(false, Path.Combine(TestModel.NewFolder(), "t.pbim")));
+            Assert.True(connectOpr.DoCreateSQLTable(dataSet));
+            dataSet.SetConnectOpr(connectOpr);
+            Assert.True(dataSet.DoUpdataSql());
+            Assert.False(dataSet.GetRowNew(iRow));
+            dataSet.SetAsBlob("buf", iRow, new byte[] { 3 }, 1);
+            Assert.True(dataSet.DoUpdataSql());            // an update, not the saved row inserted again
+            CSQLTableCtrl sqlTableCtrl = null;
+            Assert.True(connectOpr.GetSQLTableCtrl("select buf from t where id=@id", ref sqlTableCtrl));
+            sqlTableCtrl.BindAsInterger("id", 7);
+            sqlTableCtrl.UpdateRecord();
+            Assert.True(sqlTableCtrl.TableNextRow());
+            byte[] buf = null;
+            long lBufSize = 0;
+            Assert.True(sqlTableCtrl.GetAsBlob("buf", ref buf, ref lBufSize));
+            Assert.Equal(new byte[] { 3 }, buf);
+            sqlTableCtrl.Dispose();
+            connectOpr.CloseDb();
+
+            var table = new CProject_VectorBuildInfoTable();
+            table.InitFieldStr();
+            string sXml = "<Data><DataInstance><table><id>1</id><hzxx>JM</hzxx></table></DataInstance></Data>";
+            Assert.True(table.LoadDataSetXMLBuf(sXml, true));
+            Assert.True(table.LoadDataSetXMLBuf(sXml, false));
+            Assert.Equal(1, table.GetRowCount());
         }
     }
 }
