@@ -133,7 +133,7 @@ namespace FenleVio.VectorGraphic
             string[] strFatherInfo = strArrMain[0].Split(';');
             // The header needs at least six ';' fields, in a fixed order: length, width, height,
             // start X name, start Y name, edge info. Any extra fields are ignored.
-            if (strArrMain[0] != "" && strFatherInfo.Length < 6)
+            if (strFatherInfo.Length < 6)
                 return false;//主信息节点
 
             m_strLength = strFatherInfo[0];

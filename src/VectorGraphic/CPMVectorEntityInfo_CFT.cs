@@ -25,9 +25,9 @@ namespace FenleVio.VectorGraphic
 
         public override bool BuildEntInfo(string strQDM, string strZZM, string strGD, string strTGX, string strDTBL)
         {
-            // Plain Split keeps empty parts, so the text must hold exactly three ';'-separated
-            // point fields.
-            string[] strArr = strQDM.Split(';');
+            // Empty parts are dropped, so the ';' that ends each written point is no field; the
+            // text must hold exactly three point fields.
+            string[] strArr = strQDM.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             if (strArr.Length != 3)
                 return false;
 

@@ -35,8 +35,9 @@ namespace FenleVio.VectorGraphic
         public override bool BuildBianInfo(string strBianInfo)
         {
             // Three ';' fields: the centre, a point on the vertical direction, and the radius.
-            // Only the points are checked here; the radius is stored as given.
-            string[] strStrArr = strBianInfo.Split(';');
+            // Empty parts, such as after the written trailing ';', are dropped. Only the points are
+            // checked here; the radius is stored as given.
+            string[] strStrArr = strBianInfo.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             if (strStrArr.Length != 3)
                 return false;
             if (!m_PtCenter.BuildVectorPt(strStrArr[0]))

@@ -183,9 +183,9 @@ namespace FenleVio.VectorGraphic
 
         public override bool BuildEntInfo(string strQDM, string strZZM, string strGD, string strTGX, string strDTBL)
         {
-            string[] strArr = strQDM.Split(';');
-            // Exactly three ';' fields. Each point field here holds "x,y,z" with no ';' of its
-            // own.
+            string[] strArr = strQDM.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            // Exactly three ';' fields, empty parts such as after the written trailing ';' dropped.
+            // Each point field here holds "x,y,z" with no ';' of its own.
             if (strArr.Length != 3) { return false; }
             if (!m_PtCenter.BuildVectorPt(strArr[0])) { return false; }
             if (!m_PtVer.BuildVectorPt(strArr[1])) { return false; }
@@ -540,7 +540,7 @@ namespace FenleVio.VectorGraphic
         {
             // Clears first so reparsing replaces the lists instead of adding to them.
             FreeData();
-            string[] strBianArr = strBianInfo.Split(';');
+            string[] strBianArr = strBianInfo.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string str in strBianArr)
             {
                 string[] strPointArr = str.Split(',');

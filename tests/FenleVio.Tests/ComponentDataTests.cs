@@ -83,6 +83,33 @@ namespace FenleVio.Tests
         }
 
         [Fact]
+        public void VectorGraphic_WrittenTextReadsBack_EmptyHeaderRejected()
+        {
+            // A rib, a cylinder and a face with a circle and a culvert edge, given without the ';' that
+            // the writer puts after each point; what is written must read back the same.
+            string sTable = "<Data TableName='table'><DataInstance>"
+                + "<table rowid=\"1\" buff=\"primary\"><id>1</id><hzxx>CFT</hzxx><qdm>0,0,0;B,0,0;0,H,0</qdm><gd>L</gd><tgx>1</tgx></table>"
+                + "<table rowid=\"2\" buff=\"primary\"><id>2</id><hzxx>YZ</hzxx><qdm>0,0,0;0,0,L;R</qdm><gd>L</gd><tgx>2</tgx></table>"
+                + "<table rowid=\"3\" buff=\"primary\"><id>3</id><hzxx>JM</hzxx><qdm>CLRCLE|0,0,0;0,0,1;R&amp;XHN|0,0,0,0.5;B,0,0,0</qdm>"
+                + "<gd>0</gd><tgx>1</tgx></table></DataInstance></Data>";
+            var entityInfo = new CPMVectorEntityInfo();
+            Assert.True(entityInfo.ReadFromDataSet("L;B;H;0;0;A1$" + sTable));
+            string sWritten = "", sWrittenAgain = "";
+            Assert.True(entityInfo.WriteToDataSet(ref sWritten));
+            var readBack = new CPMVectorEntityInfo();
+            Assert.True(readBack.ReadFromDataSet(sWritten));
+            Assert.True(readBack.WriteToDataSet(ref sWrittenAgain));
+            Assert.Equal(sWritten, sWrittenAgain);
+            Assert.Collection(readBack.VectorDrawInfo, f => Assert.IsType<CPMVectorEntityInfo_CFT>(f),
+                f => Assert.IsType<CPMVectorEntityInfo_YZ>(f), f => Assert.IsType<CPMVectorEntityInfo_JM>(f));
+            var face = (CPMVectorEntityInfo_JM)readBack.VectorDrawInfo[2];
+            Assert.Equal("R", Assert.IsType<CPMVectorEntityInfo_Clrcle>(face.BianArr[0]).Radio);
+            Assert.Equal(new[] { 0.5, 0 }, Assert.IsType<CPMVectorEntityInfo_XHNBian>(face.BianArr[1]).BianBugleArr);
+
+            Assert.False(new CPMVectorEntityInfo().ReadFromDataSet("$" + sTable));
+        }
+
+        [Fact]
         public void SQLDataSet_SavesBlobsOnce_FailsUnconnected_ReloadReplacesRows()
         {
             var dataSet = new CSQLDataSet { TableName = "t" };
