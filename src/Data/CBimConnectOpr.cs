@@ -160,11 +160,13 @@ namespace FenleVio.Data
             }
             createSqlBuilder.Append(")");
 
-            SQLiteCommand sqliteCmd = new SQLiteCommand();
-            sqliteCmd.CommandText = createSqlBuilder.ToString();
-            sqliteCmd.Connection = m_Connection;
-            // Errors from executing the statement propagate to the caller.
-            sqliteCmd.ExecuteNonQuery();
+            using (SQLiteCommand sqliteCmd = new SQLiteCommand())
+            {
+                sqliteCmd.CommandText = createSqlBuilder.ToString();
+                sqliteCmd.Connection = m_Connection;
+                // Errors from executing the statement propagate to the caller.
+                sqliteCmd.ExecuteNonQuery();
+            }
             return true;
         }
 
@@ -175,7 +177,10 @@ namespace FenleVio.Data
             string sSafeTableName = null == sTableName ? "" : sTableName.Replace("'", "''");
             string sSql = string.Format("select * from sqlite_master  where type = 'table' and tbl_name like '{0:s}'", sSafeTableName);
             CSQLTableCtrl sqlTableCtrl = null;
-            GetSQLTableCtrl(sSql, ref sqlTableCtrl);
+            if (!GetSQLTableCtrl(sSql, ref sqlTableCtrl))
+            {
+                return false;
+            }
             sqlTableCtrl.UpdateRecord();
             bool bTrue = sqlTableCtrl.TableNextRow();
             sqlTableCtrl.Dispose();

@@ -54,6 +54,7 @@ namespace FenleVio.Data
             PSqlTableCtrl.UpdateRecord();
             if (!PSqlTableCtrl.TableNextRow())
             {
+                PSqlTableCtrl.Dispose();
                 return null;
             }
             byte[] buf = null;
