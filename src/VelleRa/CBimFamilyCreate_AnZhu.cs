@@ -60,6 +60,7 @@ namespace FenleVio.VelleRa
                     if (!DoCreate_JMInfo(famliyDoc, anZhuEnt))
                     {
                         trans.RollBack();
+                        famliyDoc.Close();
                         return false;
                     }
 

@@ -66,6 +66,7 @@ namespace FenleVio.VelleRa
                 if(entInfo == null)
                 {
                     transaction.RollBack();
+                    famliyDoc.Close();
                     return false;
                 }
 
@@ -73,6 +74,7 @@ namespace FenleVio.VelleRa
                 if (!DoCreate_JMInfo(famliyDoc, entInfo))
                 {
                     transaction.RollBack();
+                    famliyDoc.Close();
                     return false;
                 }
 

@@ -43,12 +43,14 @@ namespace FenleVio.VelleRa
                 if (null == entInfo)
                 {
                     trans.RollBack();
+                    famliyDoc.Close();
                     return false;
                 }
 
                 if (!DoCreate_JMInfo(famliyDoc, entInfo))
                 {
                     trans.RollBack();
+                    famliyDoc.Close();
                     return false;
                 }
 

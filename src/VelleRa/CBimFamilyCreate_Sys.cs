@@ -331,6 +331,7 @@ namespace FenleVio.VelleRa
                     !famCreateBase.DoCreateFmailyType(famDoc, m_simBimFamily))
                 {
                     transaction.RollBack();
+                    famDoc.Close();
                     return false;
                 }
 
