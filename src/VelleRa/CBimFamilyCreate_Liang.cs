@@ -86,12 +86,16 @@ namespace FenleVio.VelleRa
             }
             catch (Exception ex)
             {
-                // The error is recorded against this family instead of being rethrown, and the
-                // family document is still closed below.
-                transaction.RollBack();
+                // The error is recorded against this family instead of being rethrown, the family
+                // document is closed and false returned. A failed save comes after the commit, so
+                // only a transaction still open is rolled back.
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                    transaction.RollBack();
 
                 //添加构件族创建失败信息
                 CBimErrorMsgOpr.Instance().AddFamilyErrorInfo(m_simBimFamily, ex.Message);
+                famliyDoc.Close();
+                return false;
             }
 
             famliyDoc.Close();

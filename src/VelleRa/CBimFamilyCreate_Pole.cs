@@ -60,9 +60,14 @@ namespace FenleVio.VelleRa
             }
             catch (Exception e)
             {
-                trans.RollBack();
-                // Errors are logged against the family, not rethrown.
+                // A failed save comes after the commit, so only a transaction still open is
+                // rolled back.
+                if (trans.GetStatus() == TransactionStatus.Started)
+                    trans.RollBack();
+                // Errors are logged against the family, not rethrown, and reported as failure.
                 CBimErrorMsgOpr.Instance().AddFamilyErrorInfo(m_simBimFamily, e.Message);
+                famliyDoc.Close();
+                return false;
             }
             famliyDoc.Close();
 

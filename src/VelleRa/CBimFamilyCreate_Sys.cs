@@ -343,12 +343,16 @@ namespace FenleVio.VelleRa
             }
             catch (Exception ex)
             {
-                // The error is recorded against this family instead of being rethrown, and famDoc
-                // is still closed below.
-                transaction.RollBack();
+                // The error is recorded against this family instead of being rethrown, famDoc is
+                // closed and false returned. A failed save comes after the commit, so only a
+                // transaction still open is rolled back.
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                    transaction.RollBack();
 
                 //添加构件族创建失败信息
                 CBimErrorMsgOpr.Instance().AddFamilyErrorInfo(m_simBimFamily, ex.Message);
+                famDoc.Close();
+                return false;
             }
 
             famDoc.Close();

@@ -71,6 +71,20 @@ namespace FenleVio.Tests
         }
 
         [Fact]
+        public void SaveFailsAfterCommit_LoggedAndReportedAsFailure()
+        {
+            // 保存路径的文件夹不存在
+            ComponentDataTests.Load(TestModel.BuildSample(), 101, 201);
+            var app = new Autodesk.Revit.ApplicationServices.Application();
+            var familyMap = CBIMDataInterface.Instance().ComTypeInfoArr.SelectMany(t => new CBimFamilyGroup(t).SimBimFamilyArr).ToDictionary(f => f.VectorId);
+            string sPath = Path.Combine(TestModel.NewFolder(), "missing", "x.rfa");
+            Assert.False(new CBimFamilyCreate_Pole(app, familyMap["10000001"], sPath, DataDir).DoCreate());
+            Assert.False(new CBimFamilyCreate_Liang(app, familyMap["10000002"], sPath, DataDir).DoCreate());
+            Assert.False(new CBimFamilyCreate_Sys(app, familyMap["20101"], sPath, DataDir).DoCreate(DataDir + "\\sysFamily\\Pole_20101.rft"));
+            Assert.Equal(new[] { "10000001", "10000002", "20101" }, Log().Select(s => Regex.Match(s, @"^eErr_ImportFamily 族\(矢量ID:(\d+)\):.*missing").Groups[1].Value));
+        }
+
+        [Fact]
         public void CustomBeam_StoredSectionSweptAlongTemplatePath()
         {
             BuildFamilies(TestModel.BuildSample(), 101);
