@@ -64,6 +64,9 @@ namespace FenleVio.Tests
             BuildFamilies(TestModel.BuildSample(), 201);
             string sRfa = Rfa("Pole_10000001.rfa");   // KZ2: B 400 x H 600
             Assert.Contains("|familytype|param B1 = 200|param B2 = 200|param A1 = 300|param A2 = 300|", sRfa);
+            // every offset plane spans the outline padded by 10 ft (3048 mm) on each side
+            Assert.Contains("|name OffsetH_1|view 3|bubble -200 -3348 0|free -200 3348 0|", sRfa);
+            Assert.Contains("|name OffsetV_3|view 3|bubble -3248 300 0|free 3248 300 0|", sRfa);
             Assert.Contains("|element Extrusion 16|sketchplane 15" + Box(200, 300) + "solid true|param EXTRUSION_START_PARAM = 0|param EXTRUSION_END_PARAM = 2500|", sRfa);
             // 高于参照标高 (2) holds the top cap, 低于参照标高 (1) the bottom one
             Assert.Matches(new Regex(@"\|refs 2 16:1\|alignment true\|.*\|refs 1 16:0\|alignment true$"), sRfa);

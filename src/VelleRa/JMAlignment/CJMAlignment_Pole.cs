@@ -42,10 +42,10 @@ namespace FenleVio.VelleRa.JMAlignment
             for (int index = 0; index < values.Count; index++)
             {
                 XYZ one = values[index];
-                // The plane ends are offset from the point's own Y. With Y=2, minY=-11 and
-                // maxY=13, the plane runs from Y=-9 to Y=15.
-                XYZ two = new XYZ(one.X, one.Y + minY, one.Z);
-                XYZ three = new XYZ(one.X, one.Y + maxY, one.Z);
+                // Every plane runs over the padded Y range. With minY=-11 and maxY=13, the plane
+                // runs from Y=-11 to Y=13 whatever the point's own Y.
+                XYZ two = new XYZ(one.X, minY, one.Z);
+                XYZ three = new XYZ(one.X, maxY, one.Z);
 
                 // A point at X=0 reuses the template's centre plane instead of creating a new one,
                 // so that plane joins the dimension chain.
@@ -126,8 +126,8 @@ namespace FenleVio.VelleRa.JMAlignment
             for (int index = 0; index < values.Count; index++)
             {
                 XYZ one = values[index];
-                XYZ two = new XYZ(one.X + minX, one.Y, one.Z);
-                XYZ three = new XYZ(one.X + maxX, one.Y, one.Z);
+                XYZ two = new XYZ(minX, one.Y, one.Z);
+                XYZ three = new XYZ(maxX, one.Y, one.Z);
 
                 if (GeoFun.CompareDbl(keys[index], 0) == 0)
                 {
