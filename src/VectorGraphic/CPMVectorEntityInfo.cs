@@ -149,8 +149,7 @@ namespace FenleVio.VectorGraphic
             temDataSet.LoadDataSetXMLBuf(strArrMain[1], true);
 
             // On failure, the faces parsed before the bad row stay in the list.
-            bool bRes = AnalyseFormDataSet(temDataSet);
-            return bRes;
+            return AnalyseFormDataSet(temDataSet);
         }
         /// <summary>
         /// 向一段字符串信息写入矢量信息

@@ -27,7 +27,7 @@ namespace FenleVio.VectorGraphic
         { }
 
         /// <summary>
-        /// 从回影集信息建立点
+        /// 从数据集信息建立点
         /// </summary>
         /// <param name="strBianInfo"></param>
         /// <returns></returns>
@@ -48,7 +48,7 @@ namespace FenleVio.VectorGraphic
             return true;
         }
         /// <summary>
-        /// 从回影集信息写入点
+        /// 从数据集信息写入点
         /// </summary>
         /// <param name="strBianInfo"></param>
         /// <returns></returns>

@@ -54,15 +54,15 @@ namespace FenleVio.VectorGraphic
         /// <returns></returns>
         public override bool BuildDataSetInfo(ref string strBianInfo)
         {
-            string strTempBufStart = "";
-            string strTempBufEnd = "";
-            if (!m_PtCenter.BuildDataSetInfo(ref strTempBufStart))
+            string strTempBufCenter = "";
+            string strTempBufVer = "";
+            if (!m_PtCenter.BuildDataSetInfo(ref strTempBufCenter))
                 return false;
-            if (!m_PtVer.BuildDataSetInfo(ref strTempBufEnd))
+            if (!m_PtVer.BuildDataSetInfo(ref strTempBufVer))
                 return false;
             StringBuilder temStrBuilder = new StringBuilder();
-            temStrBuilder.Append(strTempBufStart);
-            temStrBuilder.Append(strTempBufEnd);
+            temStrBuilder.Append(strTempBufCenter);
+            temStrBuilder.Append(strTempBufVer);
             // The radius is written after the two points, matching the order BuildBianInfo reads,
             // and is followed by ';'.
             temStrBuilder.Append(m_strRadio);

@@ -28,7 +28,7 @@ namespace FenleVio.VectorGraphic
         { }
 
         /// <summary>
-        /// 从回影集信息建立点
+        /// 从数据集信息建立点
         /// </summary>
         /// <param name="strBianInfo"></param>
         /// <returns></returns>
@@ -46,7 +46,7 @@ namespace FenleVio.VectorGraphic
             return true;
         }
         /// <summary>
-        /// 从回影集信息写入点
+        /// 从数据集信息写入点
         /// </summary>
         /// <param name="strBianInfo"></param>
         /// <returns></returns>

@@ -242,8 +242,7 @@ namespace FenleVio.VectorGraphic
                     return false;
                 }
                 //创建边信息
-                bool bRes = temEntityBianInfo.BuildBianInfo(strBianInfo[1]);
-                if (!bRes)
+                if (!temEntityBianInfo.BuildBianInfo(strBianInfo[1]))
                     return false;
                 temEntityBianArr.Add(temEntityBianInfo);
             }

@@ -107,19 +107,19 @@ namespace FenleVio.VectorGraphic
             {
                 return false;
             }
-            string strEndPt = "";
-            if (!m_PtVer.BuildDataSetInfo(ref strEndPt))
+            string strVerPt = "";
+            if (!m_PtVer.BuildDataSetInfo(ref strVerPt))
             {
                 return false;
             }
-            System.Text.StringBuilder sd = new System.Text.StringBuilder();
-            sd.Append(strCenterPt);
-            sd.Append(strEndPt);
-            sd.Append(m_strRadioBig);
-            sd.Append(';');
-            sd.Append(m_strRadioSmall);
-            sd.Append(';');
-            strBianInfo = sd.ToString();
+            System.Text.StringBuilder temStrBuilder = new System.Text.StringBuilder();
+            temStrBuilder.Append(strCenterPt);
+            temStrBuilder.Append(strVerPt);
+            temStrBuilder.Append(m_strRadioBig);
+            temStrBuilder.Append(';');
+            temStrBuilder.Append(m_strRadioSmall);
+            temStrBuilder.Append(';');
+            strBianInfo = temStrBuilder.ToString();
             return true;
         }
         /// <summary>
@@ -196,21 +196,21 @@ namespace FenleVio.VectorGraphic
         public override bool BuildDataSetInfo(ref string strHZXX, ref string strQDM, ref string strZZM, ref string strGD, ref string strTGX, ref string strDTBL)
         {
             string strCenterPt = "";
-            string strEndPt = "";
+            string strVerPt = "";
             if (!m_PtCenter.BuildDataSetInfo(ref strCenterPt))
             {
                 return false;
             }
-            if (!m_PtVer.BuildDataSetInfo(ref strEndPt))
+            if (!m_PtVer.BuildDataSetInfo(ref strVerPt))
             {
                 return false;
             }
-            System.Text.StringBuilder sd = new System.Text.StringBuilder();
-            sd.Append(strCenterPt);
-            sd.Append(strEndPt);
-            sd.Append(m_Radio);
-            sd.Append(';');
-            strQDM = sd.ToString();
+            System.Text.StringBuilder temStrBuilder = new System.Text.StringBuilder();
+            temStrBuilder.Append(strCenterPt);
+            temStrBuilder.Append(strVerPt);
+            temStrBuilder.Append(m_Radio);
+            temStrBuilder.Append(';');
+            strQDM = temStrBuilder.ToString();
 
             // strQDM is built before the base call, so the base sees the rebuilt value.
             return base.BuildDataSetInfo(ref strHZXX, ref strQDM, ref strZZM, ref strGD, ref strTGX, ref strDTBL);
@@ -553,7 +553,7 @@ namespace FenleVio.VectorGraphic
                 pPt.PtX = strPointArr[0];
                 pPt.PtY = strPointArr[1];
                 pPt.PtZ = strPointArr[2];
-                double bulge = 0.0f;
+                double bulge = 0.0;
                 // A bulge that does not parse becomes 0, since TryParse sets its out value to 0 on
                 // failure.
                 double.TryParse(strPointArr[3], out bulge);
@@ -564,22 +564,22 @@ namespace FenleVio.VectorGraphic
         }
         public override bool BuildDataSetInfo(ref string strBianInfo)
         {
-            System.Text.StringBuilder sd = new System.Text.StringBuilder();
+            System.Text.StringBuilder temStrBuilder = new System.Text.StringBuilder();
             for (int i = 0; i < m_BianPtArr.Count; i++)
             {
                 CPMVectorEntityInfo_Pt pPoint = m_BianPtArr[i];
                 if (pPoint == null) return false;
                 string strBulge = Unit.DoubleToString(m_BianBugleArr[i], 3);
-                sd.Append(pPoint.PtX);
-                sd.Append(',');
-                sd.Append(pPoint.PtY);
-                sd.Append(',');
-                sd.Append(pPoint.PtZ);
-                sd.Append(',');
-                sd.Append(strBulge);
-                sd.Append(';');
+                temStrBuilder.Append(pPoint.PtX);
+                temStrBuilder.Append(',');
+                temStrBuilder.Append(pPoint.PtY);
+                temStrBuilder.Append(',');
+                temStrBuilder.Append(pPoint.PtZ);
+                temStrBuilder.Append(',');
+                temStrBuilder.Append(strBulge);
+                temStrBuilder.Append(';');
             }
-            strBianInfo = sd.ToString();
+            strBianInfo = temStrBuilder.ToString();
             return true;
         }
 
@@ -645,18 +645,18 @@ namespace FenleVio.VectorGraphic
         /// </summary>
         public static bool VectorGraphic_ReSumParmValue(string strParm, ref string strParmValue, Hashtable pComParmProps, bool bNoCal = true)
         {
-            string strReturn = strParm;
-            System.Text.StringBuilder sd = new System.Text.StringBuilder();
+            string strRemain = strParm;
+            System.Text.StringBuilder temStrBuilder = new System.Text.StringBuilder();
             while (true)
             {
-                if (strReturn.Length == 0) { break; }
+                if (strRemain.Length == 0) { break; }
                 string strName = "";
                 string strOper = "";
                 bool bEnd = false;
                 int i = 0;
                 while (true)
                 {
-                    char c = strReturn[i];
+                    char c = strRemain[i];
                     // A name runs over letters, digits, '_', '<' and '>'. Any other single
                     // character ends it and acts as the operator, so '<' and '>' can never act as
                     // operators here.
@@ -665,16 +665,16 @@ namespace FenleVio.VectorGraphic
                         '0' <= c && '9' >= c ||
                         '_' == c || '<' == c || '>' == c)
                     {
-                        if (i < strReturn.Length - 1)
+                        if (i < strRemain.Length - 1)
                         {
                             i++;
                             continue;
                         }
                         else
                         {
-                            strName = strReturn;
+                            strName = strRemain;
                             bEnd = true;
-                            strReturn = "";
+                            strRemain = "";
                             break;
                         }
                     }
@@ -684,31 +684,31 @@ namespace FenleVio.VectorGraphic
                         // becomes "1", "." and "5", and is rebuilt unchanged because numbers are
                         // not keys.
                         strOper = c.ToString();
-                        strName = strReturn.Remove(i);
-                        strReturn = strReturn.Remove(0, i + 1);
+                        strName = strRemain.Remove(i);
+                        strRemain = strRemain.Remove(0, i + 1);
                         break;
                     }
                 }
                 // A leading operator or two operators in a row give an empty name, which maps to
                 // "" and leaves only the operator in the output.
                 string strValue = CPMVectorEntityInfo_Pt.VectorGraphic_GetVectorParmValue(strName, pComParmProps);
-                sd.Append(strValue);
+                temStrBuilder.Append(strValue);
                 // The last token has no operator after it. A trailing operator is still appended,
                 // because the loop stops once the remaining text is empty.
-                if (!bEnd) { sd.Append(strOper); }
+                if (!bEnd) { temStrBuilder.Append(strOper); }
             }
             // Substitution is one pass, so a value that is itself a parameter name is not resolved
             // again.
-            if (bNoCal && sd.Length > 0)
+            if (bNoCal && temStrBuilder.Length > 0)
             {
-                strParmValue = sd.ToString();
+                strParmValue = temStrBuilder.ToString();
             }
-            else if (sd.Length > 0)
+            else if (temStrBuilder.Length > 0)
             {
                 DataTable t = new DataTable();
                 // DataTable.Compute throws on an expression it cannot parse, and that exception is
                 // not caught here.
-                strParmValue = t.Compute(sd.ToString(), null).ToString();
+                strParmValue = t.Compute(temStrBuilder.ToString(), null).ToString();
             }
             return true;
         }
