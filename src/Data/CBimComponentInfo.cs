@@ -315,22 +315,22 @@ namespace FenleVio.Data
             }
             sqlTableCtrl.UpdateRecord();
             //遍历结果集
-            bool bTrue = false;
+            bool bParmTypeWanted = false;
             while (sqlTableCtrl.TableNextRow())
             {
                 int parmType = 0;
                 sqlTableCtrl.GetAsInteger(CBimComParmTableInfo.field_parmtype, ref parmType);
-                bTrue = false;
+                bParmTypeWanted = false;
                 // If parmTypeArr is empty, no row matches and nothing is added.
                 for (int i = 0; i < parmTypeArr.Count; i++)
                 {                   
                     if (parmType == parmTypeArr[i])
                     {
-                        bTrue = true;
+                        bParmTypeWanted = true;
                         break;
                     }                    
                 }
-                if (bTrue)
+                if (bParmTypeWanted)
                 {
                     string sParmName = "";
                     string sParmValue = "";

@@ -182,10 +182,10 @@ namespace FenleVio.Data
                 return false;
             }
             sqlTableCtrl.UpdateRecord();
-            bool bTrue = sqlTableCtrl.TableNextRow();
+            bool bExist = sqlTableCtrl.TableNextRow();
             sqlTableCtrl.Dispose();
 
-            return bTrue;
+            return bExist;
         }
       
     }

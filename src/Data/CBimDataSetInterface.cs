@@ -45,7 +45,7 @@ namespace FenleVio.Data
         [DllImport("PMGraphicGeoFunOpr.dll")]
         protected static extern int String_FreeMem(IntPtr pString);
         [DllImport("PMGraphicGeoFunOpr.dll")]
-        protected static extern int VectorInfoBuf_String(byte[] pBuf, long lBufSize, ref IntPtr pVectorParmTablePtr);
+        protected static extern int VectorInfoBuf_String(byte[] pBuf, long lBufSize, ref IntPtr pVectorInfo);
 
         public CBimDataSetInterface()
         {

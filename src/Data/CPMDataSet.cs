@@ -187,7 +187,7 @@ namespace FenleVio.Data
             XmlNode PNodeBuff;
             XmlAttributeCollection vNewAttributeCollection;
 
-            string strNodeName;
+            string strBuff;
             string strCellName;
 
             // The root's first child must be the DataInstance element, as SaveDataSetXMLBuf writes
@@ -203,16 +203,16 @@ namespace FenleVio.Data
                 // 判断是否时删除行.
                 if (PNodeBuff != null)
                 {
-                    strNodeName = PNodeBuff.Value ;
+                    strBuff = PNodeBuff.Value ;
                 }
                 else
                 {
-                    strNodeName = "filter";
+                    strBuff = "filter";
                 }
 
                 // The test reduces to buff != "delete". Only records marked delete are skipped,
                 // and a record with no buff attribute is kept.
-                if (strNodeName == "primary" || strNodeName != "delete" )
+                if (strBuff == "primary" || strBuff != "delete" )
                 {
                     int row = InsertRow(0);
                     // 获取字段
@@ -230,8 +230,7 @@ namespace FenleVio.Data
                             // InnerText has entities decoded, so "&amp;" in the file arrives as
                             // "&". Values are stored as strings, and conversion to the column type
                             // is left to the row's SetAsString.
-                            string viValue = PNodeRepField.InnerText;
-                            SetAsString(viFindCol, row, viValue );
+                            SetAsString(viFindCol, row, PNodeRepField.InnerText);
                         }
                         // 下一个字段
                         PNodeRepField = PNodeRepField.NextSibling;
@@ -267,7 +266,6 @@ namespace FenleVio.Data
 
             int rowIndex;
             int vrowCount = this.GetRowCount();
-            int vcolCount = m_Header.GetFieldCount();
             // 构造头结构
             // 构造行结构
 
@@ -337,7 +335,7 @@ namespace FenleVio.Data
             for (int curCol = 0; curCol < this.GetFieldCount(); curCol++)
             {
                 string vval = GetAsString(curCol, row - 1);
-                string vtableName = m_Header.GetFieldName(curCol);
+                string sFieldName = m_Header.GetFieldName(curCol);
                 CPMDataSet_CellBase.FieldType aFieldType=m_Header.GetFieldType(curCol);
                 if (CPMDataSet_CellBase.FieldType.eString == aFieldType)
                 {
@@ -352,17 +350,15 @@ namespace FenleVio.Data
                 // The field name becomes the element name, so field names must be valid XML names.
                 // LoadDataSetXMLBuf matches elements back to fields by this name.
                 stringColInfo.Append("<");
-                stringColInfo = stringColInfo.Append(vtableName);
-                stringColInfo = stringColInfo.Append(">");
+                stringColInfo.Append(sFieldName);
+                stringColInfo.Append(">");
 
-                stringColInfo = stringColInfo.Append(vval);
+                stringColInfo.Append(vval);
 
-                stringColInfo = stringColInfo.Append("</");
-                stringColInfo = stringColInfo.Append(vtableName);
-                stringColInfo = stringColInfo.Append(">");
+                stringColInfo.Append("</");
+                stringColInfo.Append(sFieldName);
+                stringColInfo.Append(">");
             }
-            //字符串化row
-            string  vrow = row.ToString();
 
             // 构造行结构
             StringBuilder vstrXMLBuf = new StringBuilder();
@@ -372,7 +368,7 @@ namespace FenleVio.Data
             vstrXMLBuf.Append( vhasChanged+visNew);
             vstrXMLBuf.Append("rowid=");
             vstrXMLBuf.Append("\"");
-            vstrXMLBuf.Append(vrow);
+            vstrXMLBuf.Append(row.ToString());
             vstrXMLBuf.Append( "\" buff=");
             vstrXMLBuf.Append(sbuff);
 

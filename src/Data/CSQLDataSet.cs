@@ -133,8 +133,7 @@ namespace FenleVio.Data
                     string sql = string.Format("delete from {0:s} where {1:s}", TableName, aStringBuilder.ToString());
                     if (!m_ConnectOpr.GetSQLTableCtrl(sql, ref PSqlTableCtrl))
                     {
-                        string sdesc = string.Format("DoSqlUpdate():{0:s}",sql);
-                        FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
+                        FenleVio.Common.Unit.ShowMessageBox(string.Format("DoSqlUpdate():{0:s}",sql), "示例Revit");
                         return false;
                     }
                     bFirst = false;
@@ -149,14 +148,12 @@ namespace FenleVio.Data
                     {
                         case CPMDataSet_CellBase.FieldType.eNum:
                             {
-                                int iValue = aRowData.GetAsInteger(fieldIndex);
-                                PSqlTableCtrl.BindAsInterger(viFieldName, iValue);
+                                PSqlTableCtrl.BindAsInterger(viFieldName, aRowData.GetAsInteger(fieldIndex));
                             }
                             break;
                         case CPMDataSet_CellBase.FieldType.eDouble:
                             {
-                                double dValue = aRowData.GetAsFloat(fieldIndex);
-                                PSqlTableCtrl.BindAsDouble(viFieldName, dValue);
+                                PSqlTableCtrl.BindAsDouble(viFieldName, aRowData.GetAsFloat(fieldIndex));
                             }
                             break;
                         // No value is bound here for eBuf key columns.
@@ -165,8 +162,7 @@ namespace FenleVio.Data
                         case CPMDataSet_CellBase.FieldType.eString:
                         default:
                             {
-                                string viValue = aRowData.GetAsString(fieldIndex);
-                                PSqlTableCtrl.BindAsString(viFieldName, viValue);
+                                PSqlTableCtrl.BindAsString(viFieldName, aRowData.GetAsString(fieldIndex));
                             }
                             break;
                     }
@@ -204,31 +200,30 @@ namespace FenleVio.Data
                     if (bFirst)
                     {
                         // 构造Insert语句 
-                        StringBuilder vac_front = new StringBuilder();
-                        StringBuilder vac_edn = new StringBuilder();
+                        StringBuilder sbFieldNames = new StringBuilder();
+                        StringBuilder sbParmNames = new StringBuilder();
                         iCurCol = 0;
                         for (; iCurCol < m_Header.GetFieldCount(); iCurCol++)
                         {
-                            if (vac_front.Length > 0)
+                            if (sbFieldNames.Length > 0)
                             {
-                                vac_front.Append(  ",");
-                                vac_edn.Append(",");
+                                sbFieldNames.Append(  ",");
+                                sbParmNames.Append(",");
                             }
                             string sFieldName = m_Header.GetFieldName(iCurCol);
-                            vac_front = vac_front.Append(sFieldName);
+                            sbFieldNames.Append(sFieldName);
                             // Every column is listed, primary key included, so new rows must
                             // already carry their id values. For fields id, objid, key and valueid
                             // on table T this gives "insert into T (id,objid,key,valueid) values
                             // (@id,@objid,@key,@valueid)".
-                            vac_edn = vac_edn.Append( "@" + sFieldName);
+                            sbParmNames.Append( "@" + sFieldName);
                         }
 
-                        string sql = string.Format("insert into {0:s} ({1:s}) values ({2:s})", TableName, vac_front.ToString(), vac_edn.ToString());
+                        string sql = string.Format("insert into {0:s} ({1:s}) values ({2:s})", TableName, sbFieldNames.ToString(), sbParmNames.ToString());
 
                         if (!m_ConnectOpr.GetSQLTableCtrl(sql, ref PSqlTableCtrl))
                         {
-                            string sdesc=string.Format("DoSqlUpdate():{0:s}",sql);
-                            FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
+                            FenleVio.Common.Unit.ShowMessageBox(string.Format("DoSqlUpdate():{0:s}",sql), "示例Revit");
                             return false;
                         }
                         bFirst = false;
@@ -244,14 +239,12 @@ namespace FenleVio.Data
                         {
                             case CPMDataSet_CellBase.FieldType.eNum:
                                 {
-                                    int iValue= aRowData.GetAsInteger( i);
-                                    PSqlTableCtrl.BindAsInterger(sFieldName, iValue);
+                                    PSqlTableCtrl.BindAsInterger(sFieldName, aRowData.GetAsInteger(i));
                                 }
                                 break;
                             case CPMDataSet_CellBase.FieldType.eDouble:
                                 {
-                                    double dValue = aRowData.GetAsFloat(i);
-                                    PSqlTableCtrl.BindAsDouble(sFieldName, dValue);
+                                    PSqlTableCtrl.BindAsDouble(sFieldName, aRowData.GetAsFloat(i));
                                 }
                                 break;
                             // eBuf columns are bound as blobs.
@@ -266,8 +259,7 @@ namespace FenleVio.Data
                             case CPMDataSet_CellBase.FieldType.eString:
                             default:
                                 {
-                                    string viValue = aRowData.GetAsString(i);
-                                    PSqlTableCtrl.BindAsString(sFieldName, viValue);
+                                    PSqlTableCtrl.BindAsString(sFieldName, aRowData.GetAsString(i));
                                 }
                                 break;
                         }
@@ -345,8 +337,7 @@ namespace FenleVio.Data
 
                             if (!m_ConnectOpr.GetSQLTableCtrl(sql, ref PSqlTableCtrl))
                             {
-                                string sdesc = string.Format("DoSqlUpdate():{0:s}",sql.ToString());
-                                FenleVio.Common.Unit.ShowMessageBox(sdesc, "示例Revit");
+                                FenleVio.Common.Unit.ShowMessageBox(string.Format("DoSqlUpdate():{0:s}",sql), "示例Revit");
                                 return false;
                             }
                             bFirst = false;
@@ -361,14 +352,12 @@ namespace FenleVio.Data
                             {
                                 case CPMDataSet_CellBase.FieldType.eNum:
                                     {
-                                        int iValue = aRowData.GetAsInteger(fieldIndex);
-                                        PSqlTableCtrl.BindAsInterger(viFieldName, iValue);
+                                        PSqlTableCtrl.BindAsInterger(viFieldName, aRowData.GetAsInteger(fieldIndex));
                                     }
                                     break;
                                 case CPMDataSet_CellBase.FieldType.eDouble:
                                     {
-                                        double dValue = aRowData.GetAsFloat(fieldIndex);
-                                        PSqlTableCtrl.BindAsDouble(viFieldName, dValue);
+                                        PSqlTableCtrl.BindAsDouble(viFieldName, aRowData.GetAsFloat(fieldIndex));
                                     }
                                     break;
                                 case CPMDataSet_CellBase.FieldType.eBuf:
@@ -382,8 +371,7 @@ namespace FenleVio.Data
                                 case CPMDataSet_CellBase.FieldType.eString:
                                 default:
                                     {
-                                        string viValue = aRowData.GetAsString(fieldIndex);
-                                        PSqlTableCtrl.BindAsString(viFieldName, viValue);
+                                        PSqlTableCtrl.BindAsString(viFieldName, aRowData.GetAsString(fieldIndex));
                                     }
                                     break;
                             }

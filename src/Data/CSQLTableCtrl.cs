@@ -128,7 +128,7 @@ namespace FenleVio.Data
 		    {
 			    return false;
 		    }
-            dValue = (double)m_SqliteReader.GetDouble(iCol);
+            dValue = m_SqliteReader.GetDouble(iCol);
 		    return true;
 	    }
          public bool GetAsBlob(string sFieldName, ref byte[] pBuf, ref long bufSize)

@@ -27,7 +27,7 @@ namespace FenleVio.Logic
         {
             // Returns false and leaves sFamilyName unchanged when the load gives back no family.
             Family fam = null;
-            m_ReviteDoc.LoadFamily(anZhuBimEnt.FamilyId, out fam);
+            m_ReviteDoc.LoadFamily(anZhuBimEnt.FamilyPath, out fam);
             if(fam == null)
             {
                 return false;

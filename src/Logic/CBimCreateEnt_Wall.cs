@@ -172,7 +172,7 @@ namespace FenleVio.Logic
                 //墙主体
 
                 //获取梁边线
-                CBimBorder borderLiang = anwang.LiangBorder;
+                CBimBorder borderLiang = anwang.WallBorder;
 
                 //根据梁边线位置，计算出对应的上下表面
                 //上下表面比梁的线多了个来回线

@@ -81,7 +81,7 @@ namespace FenleVio.VelleRa
 
                     // Set only after a successful save, so a failed build leaves the entity's
                     // family fields unchanged.
-                    anZhuEnt.FamilyId = sSimAnZhuRftPath;
+                    anZhuEnt.FamilyPath = sSimAnZhuRftPath;
                     anZhuEnt.FamilyName = sSimFmlyRftName;
                 }
             }

@@ -50,7 +50,7 @@ namespace FenleVio.Tests
             Assert.IsType<CBimEntity_Wall>(Ent("Q1"));
             var q2 = Assert.IsType<CBimEntity_Wall>(Ent("Q2"));
             Assert.Equal("1F8 (3000, 0, 0)-(3000, 6000, 0) 0 3000 0 2800",
-                $"{q2.Handle} {Seg(q2.LiangBorder)} {q2.GetStartDiBg()} {q2.GetStartDingBg()} {q2.GetEndDiBg()} {q2.GetEndDingBg()}");
+                $"{q2.Handle} {Seg(q2.WallBorder)} {q2.GetStartDiBg()} {q2.GetStartDingBg()} {q2.GetEndDiBg()} {q2.GetEndDingBg()}");
             var m1 = Assert.IsType<CBimEntity_DoorWindow>(Ent("M1"));
             Assert.Equal("(1500, 6000, 0) 1F7 0", $"{m1.InterPt} {m1.GetWallHandle()} {m1.GetBottomBG()}");
             var c1 = Assert.IsType<CBimEntity_DoorWindow>(Ent("C1"));

@@ -109,7 +109,7 @@ namespace FenleVio.Tests
             foreach (string sComName in new[] { "AZ1", "AZ2" })
             {
                 var anZhu = Assert.IsType<CBimEntity_AnZhu>(Assert.Single(ComponentDataTests.Com(sComName).BimEntityArr));
-                Assert.Equal(DataDir + "\\temp\\AnZhu_" + i + ".rfa AnZhu_" + i, anZhu.FamilyId + " " + anZhu.FamilyName);
+                Assert.Equal(DataDir + "\\temp\\AnZhu_" + i + ".rfa AnZhu_" + i, anZhu.FamilyPath + " " + anZhu.FamilyName);
                 // outline 200 x 400 around the insert point (0, 6000)
                 Assert.Contains(Box(100, 200) + "solid true|param EXTRUSION_START_PARAM = 0|param EXTRUSION_END_PARAM = 2500|", Rfa("AnZhu_" + i++ + ".rfa"));
             }

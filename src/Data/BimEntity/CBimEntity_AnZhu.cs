@@ -11,7 +11,7 @@ namespace FenleVio.Data.BimEntity
 
         public CBimEntity_AnZhu()
         {
-            FamilyId = "";
+            FamilyPath = "";
             FamilyName = "";
         }
 
@@ -21,7 +21,7 @@ namespace FenleVio.Data.BimEntity
         }
 
         //生成的族文件(.rfa)路径
-        public string FamilyId { get; set; }
+        public string FamilyPath { get; set; }
 
         public string FamilyName { get; set; }
 

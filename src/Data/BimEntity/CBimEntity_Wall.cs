@@ -8,15 +8,15 @@ namespace FenleVio.Data.BimEntity
     /// </summary>
     class CBimEntity_Wall : CBimEntity
     {
-        protected CBimBorder m_LiangBorder;
+        protected CBimBorder m_WallBorder;
         protected double m_dStartDi;
         protected double m_dStartDing;
         protected double m_dEndDi;
         protected double m_dEndDing;
 
-        public CBimBorder LiangBorder
+        public CBimBorder WallBorder
         {
-            get { return m_LiangBorder; }
+            get { return m_WallBorder; }
         }
 
         public double GetStartDiBg()
@@ -46,7 +46,7 @@ namespace FenleVio.Data.BimEntity
             {
                 return false;
             }
-            m_LiangBorder = centerLine.BorderArr[0];
+            m_WallBorder = centerLine.BorderArr[0];
             return parmMap.GetAsFloat(m_iObjId, (int)BimDetailParm.DetailParmKey.eParmKeyDouble_StartDi, ref m_dStartDi)
                 && parmMap.GetAsFloat(m_iObjId, (int)BimDetailParm.DetailParmKey.eParmKeyDouble_StartDing, ref m_dStartDing)
                 && parmMap.GetAsFloat(m_iObjId, (int)BimDetailParm.DetailParmKey.eParmKeyDouble_EndDi, ref m_dEndDi)
