@@ -119,7 +119,7 @@ namespace FenleVio
                 m_FloorDataList.Add(floorInfo);
                 TreeNode floorNode = new TreeNode();
                 floorNode.Text = strFloorName;
-                floorNode.Tag = (TreeNodeData_Floor)m_FloorDataList[m_FloorDataList.Count - 1];
+                floorNode.Tag = m_FloorDataList[m_FloorDataList.Count - 1];
                 treeFloor.Nodes.Add(floorNode);
             }
             //还要构建构建类型树
@@ -130,34 +130,34 @@ namespace FenleVio
             TreeNode comtypeNode = new TreeNode();
             comtypeNode.Text = "所有构件";
             treeComtype.Nodes.Add(comtypeNode);
-            int grandid = 0;
+            int iGroupType = 0;
             // Entries whose ComType / 100 is 0 and that come before any other bucket are attached
             // to this node. It is never added to the tree, so they are not shown.
-            TreeNode grandForthIndex = new TreeNode();
+            TreeNode groupNode = new TreeNode();
             // Groups follow file order by ComType hundreds. With 100, 101, 102, 200, entry 100
             // becomes a child of the root, 101 and 102 go under it, and 200 opens a new group. A
             // bucket that comes back after another bucket starts a second group.
             for (int i = 0; i < m_ComTypeDataList.Count; i++)
             {
-                string strComname = m_ComTypeDataList[i].ComTypeName;
-                if (grandid == (m_ComTypeDataList[i].ComType / 100) * 100)
+                string strComTypeName = m_ComTypeDataList[i].ComTypeName;
+                if (iGroupType == (m_ComTypeDataList[i].ComType / 100) * 100)
                 {
-                    if (grandForthIndex != null )
+                    if (groupNode != null )
                     {
                         TreeNode subNode = new TreeNode();
-                        subNode.Text = strComname;
-                        subNode.Tag = (TreeNodeData_ComType)m_ComTypeDataList[i];
-                        grandForthIndex.Nodes.Add(subNode);
+                        subNode.Text = strComTypeName;
+                        subNode.Tag = m_ComTypeDataList[i];
+                        groupNode.Nodes.Add(subNode);
                     }
                 }
                 else
                 {
-                    grandid = (m_ComTypeDataList[i].ComType / 100) * 100;
+                    iGroupType = (m_ComTypeDataList[i].ComType / 100) * 100;
                     TreeNode childNode = new TreeNode();
-                    childNode.Text = strComname;
-                    childNode.Tag = (TreeNodeData_ComType)m_ComTypeDataList[i];
+                    childNode.Text = strComTypeName;
+                    childNode.Tag = m_ComTypeDataList[i];
                     comtypeNode.Nodes.Add(childNode);
-                    grandForthIndex = childNode;
+                    groupNode = childNode;
                 }
             }
             comtypeNode.Expand();
@@ -203,25 +203,25 @@ namespace FenleVio
             {
                 // GetXmlNodeAttri reads node.Attributes, which is null on comment and text nodes,
                 // so every child and grandchild of BaseFloor must be an element.
-                string stroup = GetXmlNodeAttri(current, "ComName");
-                string eName = GetXmlNodeAttri(current, "Name");
-                string eGroup = GetXmlNodeAttri(current, "ComType");
+                string sComName = GetXmlNodeAttri(current, "ComName");
+                string sComTypeName = GetXmlNodeAttri(current, "Name");
+                string sComType = GetXmlNodeAttri(current, "ComType");
                 int typeValue;
                 // A missing or non-numeric ComType becomes 0.
-                int.TryParse(eGroup, out typeValue);
+                int.TryParse(sComType, out typeValue);
 
                 // The Name attribute becomes the displayed ComTypeName, and ComName becomes
                 // ComName.
-                TreeNodeData_ComType treeNodeData = new TreeNodeData_ComType(eName, stroup, typeValue);
+                TreeNodeData_ComType treeNodeData = new TreeNodeData_ComType(sComTypeName, sComName, typeValue);
                 m_ComTypeDataList.Add(treeNodeData);
 
                 for (XmlNode subnode = current.FirstChild; subnode != null; subnode = subnode.NextSibling)
                 {
-                    stroup = GetXmlNodeAttri(subnode, "ComName");
-                    eName = GetXmlNodeAttri(subnode, "Name");
-                    eGroup = GetXmlNodeAttri(subnode, "ComType");
-                    int.TryParse(eGroup, out typeValue);
-                    TreeNodeData_ComType subNodeData = new TreeNodeData_ComType(eName, stroup, typeValue);
+                    sComName = GetXmlNodeAttri(subnode, "ComName");
+                    sComTypeName = GetXmlNodeAttri(subnode, "Name");
+                    sComType = GetXmlNodeAttri(subnode, "ComType");
+                    int.TryParse(sComType, out typeValue);
+                    TreeNodeData_ComType subNodeData = new TreeNodeData_ComType(sComTypeName, sComName, typeValue);
                     m_ComTypeDataList.Add(subNodeData);
                 }
             }

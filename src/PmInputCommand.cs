@@ -30,10 +30,10 @@ namespace FenleVio
                 return Result.Succeeded;
             string sStrDbFileName = ofd.FileName;
             //选择族
-            string tlgfilepath;
-            // tlgfilepath is needed later for the project template path, so the command stops
+            string sSysPath;
+            // sSysPath is needed later for the project template path, so the command stops
             // quietly if it cannot be found.
-            if (Unit.GetSysDataPath(out tlgfilepath) == false)
+            if (Unit.GetSysDataPath(out sSysPath) == false)
             {
                 return Result.Succeeded;
             }
@@ -102,7 +102,7 @@ namespace FenleVio
                 // new project from the template.
                 for (iComTypeIndex = 0; iComTypeIndex < dlg_comInfo.FloorIdArr.Count; iComTypeIndex++)
                 {
-                    newdoc = uiapp.Application.NewProjectDocument(tlgfilepath + "\\Template\\DefaultCHSCHS.rte"); 
+                    newdoc = uiapp.Application.NewProjectDocument(sSysPath + "\\Template\\DefaultCHSCHS.rte"); 
                     using (Transaction trans = new Transaction(newdoc, "revit"))
                     {
                         trans.Start();
@@ -114,7 +114,7 @@ namespace FenleVio
                         // stop the floor's data from being kept.
                         CPMFailuresPreProcessor failureProcessor = new CPMFailuresPreProcessor();
                         fail_options.SetClearAfterRollback(true);
-                        fail_options.SetFailuresPreprocessor((IFailuresPreprocessor)failureProcessor);
+                        fail_options.SetFailuresPreprocessor(failureProcessor);
                         trans.SetFailureHandlingOptions(fail_options);
 
                         System.Collections.Generic.List<int> curfloorIdArr = new System.Collections.Generic.List<int>();
@@ -156,7 +156,7 @@ namespace FenleVio
                     trans.Start();
                     FailureHandlingOptions fail_options = trans.GetFailureHandlingOptions();
                     CPMFailuresPreProcessor failureProcessor = new CPMFailuresPreProcessor();
-                    fail_options.SetFailuresPreprocessor((IFailuresPreprocessor)failureProcessor);
+                    fail_options.SetFailuresPreprocessor(failureProcessor);
                     fail_options.SetClearAfterRollback(true);
                     trans.SetFailureHandlingOptions(fail_options);
 

@@ -64,12 +64,12 @@ namespace FenleVio.Common
         /// </summary>
         public static int CompareDbl(double src1, double src2)
         {
-            double num = src1 - src2;
+            double dDiff = src1 - src2;
             // The boundary is inclusive: CompareDbl(1.0001, 1.0) gives 0 and CompareDbl(1.0002,
             // 1.0) gives 1. A NaN input fails both tests and returns -1.
-            if (Math.Abs(num) <= 0.0001)
+            if (Math.Abs(dDiff) <= 0.0001)
                 return 0;
-            else if (num > 0)
+            else if (dDiff > 0)
                 return 1;
             else
                 return -1;
@@ -94,10 +94,9 @@ namespace FenleVio.Common
             // The angle is in radians, and the rotation is about the Z axis through the origin,
             // keeping Z. Rotating (1, 0, 5) by π/2 gives about (0, 1, 5), where X is about 6e-17
             // rather than exactly 0.
-            XYZ rolPoint = new XYZ(temPt.X * Math.Cos(angle) - temPt.Y * Math.Sin(angle),
+            return new XYZ(temPt.X * Math.Cos(angle) - temPt.Y * Math.Sin(angle),
                 temPt.X * Math.Sin(angle) + temPt.Y * Math.Cos(angle),
                 temPt.Z);
-            return rolPoint;
         }
     }
 }

@@ -62,8 +62,7 @@ namespace FenleVio.Common
         public static double mmToFeet(double mmVal)
         {
             // There are exactly 304.8 mm per foot, so 3048 mm gives 10 ft.
-            double temVal = mmVal / 304.8;
-            return temVal;
+            return mmVal / 304.8;
         }
 
         /// <summary>
@@ -117,8 +116,7 @@ namespace FenleVio.Common
         public static string DoubleToString(double dValue, int iNum)
         {
             // iNum decimals: with 3, 2.34567 gives "2.346" and 1.5 gives "1.500".
-            string st = String.Format("{0:F" + iNum + "}", Math.Round(dValue, iNum));
-            return st;
+            return String.Format("{0:F" + iNum + "}", Math.Round(dValue, iNum));
         }
 
 
@@ -145,14 +143,14 @@ namespace FenleVio.Common
         /// </summary>
         public static double CovertFromAPI(DisplayUnitType to, double value)
         {
-            return value = value * ImperialDutRatio(to);
+            return value * ImperialDutRatio(to);
         }
         /// <summary>
         /// The inverse: 609.6 mm gives 2 ft.
         /// </summary>
         public static double CovertToAPI(double value, DisplayUnitType from)
         {
-            return value = value / ImperialDutRatio(from);
+            return value / ImperialDutRatio(from);
         }
 
         /// <summary>
@@ -161,8 +159,7 @@ namespace FenleVio.Common
         /// </summary>
         private static double ImperialDutRatio(DisplayUnitType dut)
         {
-            DisplayUnitType temType = dut;
-            switch (temType)
+            switch (dut)
             {
                 case DisplayUnitType.DUT_DECIMAL_FEET:
                     {

@@ -40,14 +40,12 @@ namespace FenleVio.Geo
 
         public XYZ GetStartPt_UnitFeet()
         {
-            XYZ pt1 = new XYZ(Unit.mmToFeet(m_startPt.X), Unit.mmToFeet(m_startPt.Y), Unit.mmToFeet(m_startPt.Z));
-            return pt1;
+            return new XYZ(Unit.mmToFeet(m_startPt.X), Unit.mmToFeet(m_startPt.Y), Unit.mmToFeet(m_startPt.Z));
         }
 
         public XYZ GetEndPt_UnitFeet()
         {
-            XYZ pt1 = new XYZ(Unit.mmToFeet(m_endPt.X), Unit.mmToFeet(m_endPt.Y), Unit.mmToFeet(m_endPt.Z));
-            return pt1;
+            return new XYZ(Unit.mmToFeet(m_endPt.X), Unit.mmToFeet(m_endPt.Y), Unit.mmToFeet(m_endPt.Z));
         }
 
         public XYZ EndPt
@@ -86,8 +84,7 @@ namespace FenleVio.Geo
             }
             XYZ pt1 = new XYZ( Unit.mmToFeet(m_startPt.X), Unit.mmToFeet(m_startPt.Y), Unit.mmToFeet(m_startPt.Z) );
             XYZ pt2 = new XYZ(Unit.mmToFeet(m_endPt.X), Unit.mmToFeet(m_endPt.Y), Unit.mmToFeet(m_endPt.Z));
-            Line temLine = Line.CreateBound(pt1, pt2);
-            return temLine;
+            return Line.CreateBound(pt1, pt2);
         }
 
         /// <summary>
@@ -101,8 +98,7 @@ namespace FenleVio.Geo
             }
             // Coordinates go to Revit unconverted and are read as feet, so this line is 304.8
             // times the size of the one from GetLine_UnitFeet.
-            Line temLine = Line.CreateBound(m_startPt, m_endPt);
-            return temLine;
+            return Line.CreateBound(m_startPt, m_endPt);
         }
 
         #region 圆弧相关
@@ -111,10 +107,9 @@ namespace FenleVio.Geo
         {
             // Rotates about the Z axis and keeps Z, so the offset built from it is always
             // horizontal.
-            XYZ retVal = new XYZ(temPt.X * Math.Cos(angle) - temPt.Y * Math.Sin(angle),
+            return new XYZ(temPt.X * Math.Cos(angle) - temPt.Y * Math.Sin(angle),
                 temPt.X * Math.Sin(angle) + temPt.Y * Math.Cos(angle),
                 temPt.Z);
-            return retVal;
             
         }
 
@@ -135,13 +130,13 @@ namespace FenleVio.Geo
             //计算圆心到起点的长度
             double dDis = dLength / 2;
             double dDisCenter = 0;
-            double dDis_1 = 0;
+            double dRadius = 0;
 
             //1.凸度是1， 角度正好90度 2个长度相等
             if (Math.Abs(dAngle - Math.PI /2.0) < 0.001 )
             {
                 dDisCenter = dDis;
-                dDis_1 = dDis;
+                dRadius = dDis;
             }
             else
             {
@@ -149,38 +144,34 @@ namespace FenleVio.Geo
                 // way it is the offset from the chord midpoint to the arc's middle point, |bulge|
                 // × half chord: chord 2 with bulge 0.5 gives 0.5, with bulge 2 or -2 gives 2.
                 dDisCenter = Math.Abs((dDis / Math.Tan(dAngle)));
-                dDis_1 = Math.Abs((dDis / Math.Sin(dAngle)));
+                dRadius = Math.Abs((dDis / Math.Sin(dAngle)));
                 //大于90度
                 if (dAngle > (Math.PI / 2.0))
                 {
-                    dDisCenter += dDis_1;
+                    dDisCenter += dRadius;
                 }
                 else
                 {
-                    double temValue = dDisCenter;
-                    dDisCenter = dDis_1 - temValue;
+                    dDisCenter = dRadius - dDisCenter;
                 }
             }
             
             //绘制单位化向量
-            XYZ temVecDown = entPt - startPt;
+            XYZ temChordVec = entPt - startPt;
             // The default offset is to the left of start→end. A positive bulge flips it to the
             // right, so the arc runs counterclockwise from start to end.
-            XYZ temVec = rotateBy(temVecDown, Math.PI/2.0);
+            XYZ temVec = rotateBy(temChordVec, Math.PI/2.0);
             //2.1 逆时针
             if (this.m_dBugle > 0)
             {
-                temVec = rotateBy(temVecDown, (-1.0) * (Math.PI / 2.0));
+                temVec = rotateBy(temChordVec, (-1.0) * (Math.PI / 2.0));
             }
 
             //错位运算
-            XYZ temCenrerPt = startPt + temVecDown.Normalize() * dDis;
-            // Despite its name this is a point on the arc, not its centre; Arc.Create takes the
-            // two ends and a point on the arc between them.
-            XYZ temCenrerPt1 = temCenrerPt + temVec.Normalize() * dDisCenter;
-            Arc temArc = Arc.Create(startPt, entPt, temCenrerPt1);
-            
-            return temArc;
+            XYZ temCenrerPt = startPt + temChordVec.Normalize() * dDis;
+            // Arc.Create takes the two ends and a point on the arc between them.
+            XYZ temArcMidPt = temCenrerPt + temVec.Normalize() * dDisCenter;
+            return Arc.Create(startPt, entPt, temArcMidPt);
         }
 
         /// <summary>
@@ -194,8 +185,7 @@ namespace FenleVio.Geo
             }
             XYZ pt1 = new XYZ(Unit.mmToFeet(m_startPt.X), Unit.mmToFeet(m_startPt.Y), Unit.mmToFeet(m_startPt.Z));
             XYZ pt2 = new XYZ(Unit.mmToFeet(m_endPt.X), Unit.mmToFeet(m_endPt.Y), Unit.mmToFeet(m_endPt.Z));
-            Arc retVal = BuildArcInfo(pt1, pt2);
-            return retVal;
+            return BuildArcInfo(pt1, pt2);
         }
 
         /// <summary>
@@ -207,8 +197,7 @@ namespace FenleVio.Geo
             {
                 return null;
             }
-            Arc retVal = BuildArcInfo(m_startPt, m_endPt);
-            return retVal;
+            return BuildArcInfo(m_startPt, m_endPt);
         }
         #endregion
 
@@ -221,13 +210,11 @@ namespace FenleVio.Geo
             // line.
             if (Math.Abs(m_dBugle) > 0.0001)
             {
-                Curve temCurve = GetArc();
-                return temCurve;
+                return GetArc();
             } 
             else
             {
-                Curve temCurve = GetLine();
-                return temCurve;
+                return GetLine();
             }
         }
 
@@ -238,13 +225,11 @@ namespace FenleVio.Geo
         {
             if (Math.Abs(m_dBugle) > 0.0001)
             {
-                Curve temCurve = GetArc_UnitFeet();
-                return temCurve;
+                return GetArc_UnitFeet();
             }
             else
             {
-                Curve temCurve = GetLine_UnitFeet();
-                return temCurve;
+                return GetLine_UnitFeet();
             }
         }
 
@@ -255,8 +240,7 @@ namespace FenleVio.Geo
         {
             // Straight distance in stored units, so for an arc this is the chord, not the arc
             // length.
-            double dLength = m_startPt.DistanceTo(m_endPt);
-            return dLength;
+            return m_startPt.DistanceTo(m_endPt);
         }
 
     }
