@@ -6,7 +6,7 @@ using FenleVio.VectorGraphic;
 
 namespace FenleVio.Tests
 {
-    // 作业3: 读取所选构件类型的构件参数和矢量图
+    // 读取所选构件类型的构件参数和矢量图
     public class ComponentDataTests
     {
         /// <summary>Opens the model and reads the chosen types as the import does.</summary>

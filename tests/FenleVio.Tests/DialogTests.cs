@@ -7,7 +7,7 @@ using FenleVio.Logic;
 
 namespace FenleVio.Tests
 {
-    // 作业2: 选择楼层和构件类型; 作业7: 导入日志
+    // 选择楼层和构件类型; 导入日志
     public class DialogTests
     {
         static T Field<T>(Form form, string sName)

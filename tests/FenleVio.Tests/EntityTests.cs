@@ -9,7 +9,7 @@ using FenleVio.Logic;
 
 namespace FenleVio.Tests
 {
-    // 作业3-5: 从楼层表读取构件图元, 楼层标高和轴网
+    // 从楼层表读取构件图元, 楼层标高和轴网
     public class EntityTests
     {
         static CBimEntity Ent(string sComName)

@@ -10,7 +10,7 @@ using FenleVio.VelleRa;
 
 namespace FenleVio.Tests
 {
-    // 作业4: 按构件类型生成族文件 (系统族样板、自定义柱/梁、暗柱)
+    // 按构件类型生成族文件 (系统族样板、自定义柱/梁、暗柱)
     public class FamilyBuildTests
     {
         internal static string DataDir => Path.GetDirectoryName(typeof(CBimFamilyFactory).Assembly.Location);

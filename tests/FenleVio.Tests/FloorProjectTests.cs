@@ -12,7 +12,7 @@ using FenleVio.VelleRa;
 
 namespace FenleVio.Tests
 {
-    // 作业5: 一个楼层的项目: 标高、轴网、载入族、各类构件
+    // 一个楼层的项目: 标高、轴网、载入族、各类构件
     public class FloorProjectTests
     {
         static readonly int[] s_AllTypeArr = { 101, 201, 301, 304, 401, 402, 601, 602, 1001, 1002 };

@@ -11,7 +11,7 @@ using FenleVio.Logic;
 
 namespace FenleVio.Tests
 {
-    // 作业1、6、7: 命令按Revit的方式运行, 对话框由定时器应答
+    // 命令按Revit的方式运行, 对话框由定时器应答
     public class ImportCommandTests
     {
         /// <summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace FenleVio.Tests
 {
-    // 作业1: 打开模型文件, 读取楼层
+    // 打开模型文件, 读取楼层
     public class OpenModelTests
     {
         [Fact]
