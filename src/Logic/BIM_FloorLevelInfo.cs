@@ -24,9 +24,7 @@ namespace FenleVio.Logic
             get
             {
                 //屏蔽显示的值
-                int iFloorCC = this.FloorCC / 10;
-                string sFloorCC = string.Format("{0:d}", iFloorCC);
-                return sFloorCC;
+                return string.Format("{0:d}", this.FloorCC / 10);
             }
         }
         //层高

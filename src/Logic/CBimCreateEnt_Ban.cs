@@ -51,7 +51,7 @@ namespace FenleVio.Logic
             FilteredElementCollector collector = new FilteredElementCollector(reviteDoc);
             collector = collector.WherePasses(typeFilter);
 
-            FloorType desFamImpTest = null;
+            FloorType fitFloorType = null;
             FloorType desFamKeyName = null;
             // An exact name match wins and stops the scan. Otherwise the last type whose name
             // contains the key becomes the template.
@@ -60,7 +60,7 @@ namespace FenleVio.Logic
                 string strName = iTor.Name;
                 if (strName == sFamilyName)
                 {
-                    desFamImpTest = iTor;
+                    fitFloorType = iTor;
                     break;
                 }
                 if (strName.IndexOf(sNameKey) != -1)
@@ -68,9 +68,9 @@ namespace FenleVio.Logic
                     desFamKeyName = iTor;
                 }
             }
-            if (null != desFamImpTest)
+            if (null != fitFloorType)
             {
-                return desFamImpTest;
+                return fitFloorType;
             }
             if (desFamKeyName == null)
             {
@@ -110,10 +110,10 @@ namespace FenleVio.Logic
             return newFamySymb;
         }
 
-        public override bool DoCreateSimGj(Autodesk.Revit.DB.Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Autodesk.Revit.DB.Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             CBIMDataInterface.Instance().GetVectorInfo(componentInfo.GetVectorId());
-            FloorType desFamilySymb = GetFamily_FloorType(m_ReviteDoc, componentInfo);
+            FloorType desFamilySymb = GetFamily_FloorType(reviteDoc, componentInfo);
             if (null == desFamilySymb)
             {
                 return false;
@@ -133,7 +133,7 @@ namespace FenleVio.Logic
                 double slope = tmpBan.GetBanAngle();
                 // Final argument true makes the slab structural. Slope and arrow come from the
                 // entity.
-                Floor floor = m_ReviteDoc.Create.NewSlab(profile, simLevelInfo.FloorLevel, slopedArrow, slope, true);
+                Floor floor = reviteDoc.Create.NewSlab(profile, simLevelInfo.FloorLevel, slopedArrow, slope, true);
                 if (null != floor)
                 {
                     floor.FloorType = desFamilySymb;
@@ -146,24 +146,22 @@ namespace FenleVio.Logic
                     Parameter forBaseOffset = floor.get_Parameter(BuiltInParameter.FLOOR_BASE_OFFSET_PARAM);
                     if (null != forBaseLevel && !forBaseLevel.IsReadOnly)
                     {
-                        ElementId leveId = simLevelInfo.FloorLevel.Id;
-                        forBaseLevel.Set(leveId);
+                        forBaseLevel.Set(simLevelInfo.FloorLevel.Id);
                     }
                     if (null != forBaseOffset && !forBaseOffset.IsReadOnly)
                     {
-                        double dis = Unit.mmToFeet(tmpBan.MostBottomPt.Z); 
-                        forBaseOffset.Set(dis);
+                        forBaseOffset.Set(Unit.mmToFeet(tmpBan.MostBottomPt.Z));
                     }
                 }
                 // Openings are cut after type and level are set, and only in a slab that was
                 // created. Formwork and fasteners follow for each slab.
                 if (null != floor)
-                    BuildBanHole(m_ReviteDoc, tmpBan, ref floor);
+                    BuildBanHole(reviteDoc, tmpBan, ref floor);
                 if (tmpBan.SimMatEntArr != null)
                 {
                     foreach (CBimEntity_SimMatEnt item in tmpBan.SimMatEntArr)
                     {
-                        CreateSimMatGj(m_ReviteDoc, simLevelInfo, enItor, item);
+                        CreateSimMatGj(reviteDoc, simLevelInfo, enItor, item);
                     }
                 }
                 // 附件绘制
@@ -172,7 +170,7 @@ namespace FenleVio.Logic
                 {
                     foreach (CBimEntity_SimComponentEnt item in componentArr)
                     {
-                        this.CreateSimComponentGj(m_ReviteDoc, simLevelInfo, tmpBan, item); 
+                        this.CreateSimComponentGj(reviteDoc, simLevelInfo, tmpBan, item); 
                     }
                 }
             }

@@ -15,7 +15,7 @@ namespace FenleVio.Logic
     /// </summary>
     class CBimCreateEnt_Base
     {
-        virtual public bool DoCreateSimGj(Autodesk.Revit.DB.Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        virtual public bool DoCreateSimGj(Autodesk.Revit.DB.Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             // 实体结构创建
             return false;
@@ -24,12 +24,12 @@ namespace FenleVio.Logic
         /// <summary>
         /// 对廊道实体的模板进行处理
         /// </summary>
-        /// <param name="m_ReviteDoc"></param>
+        /// <param name="reviteDoc"></param>
         /// <param name="simLevelInfo"></param>
         /// <param name="bimEnt"></param>
         /// <param name="simMatEnt">廊道的母板和横杆</param>
         /// <returns></returns>
-        virtual public bool CreateSimMatGj(Autodesk.Revit.DB.Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimEntity bimEnt, CBimEntity_SimMatEnt simMatEnt)
+        virtual public bool CreateSimMatGj(Autodesk.Revit.DB.Document reviteDoc, CFloorCCInfo simLevelInfo, CBimEntity bimEnt, CBimEntity_SimMatEnt simMatEnt)
         {
             FamilySymbol desFamSymb = null;
             bool bForceHorizon = true;
@@ -37,17 +37,17 @@ namespace FenleVio.Logic
             // "横杆" skips the orientation step.
             if(CBimEntity_SimMatEnt.MaterialType.eFangMu == simMatEnt.MatType)
             {
-                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "方木1", null);
+                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "方木1", null);
             }
             else if (CBimEntity_SimMatEnt.MaterialType.eGangGuan == simMatEnt.MatType)
             {
                 // 横杆：模拟美化： 横杆
-                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "横杆", null);
+                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "横杆", null);
                 bForceHorizon = false;
             }
             else
             {
-                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "方木1", null);
+                desFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "方木1", null);
             }
             if(null == desFamSymb)
             {
@@ -65,7 +65,7 @@ namespace FenleVio.Logic
             for (int i = 0; i < ptArr.Length-1; i++)
             {
                 CBimBorder border = new CBimBorder(ptArr[i], ptArr[i + 1], 0);
-                FamilyInstance familyInst = m_ReviteDoc.Create.NewFamilyInstance(border.GetCurve_UnitFeet(), desFamSymb, simLevelInfo.FloorLevel, StructuralType.Beam);
+                FamilyInstance familyInst = reviteDoc.Create.NewFamilyInstance(border.GetCurve_UnitFeet(), desFamSymb, simLevelInfo.FloorLevel, StructuralType.Beam);
                 if (null != familyInst)
                 {
                     Parameter tmpPara;
@@ -120,7 +120,7 @@ namespace FenleVio.Logic
                         if (Unit.CheckNeedRotate(angle))
                         {
                             Line rotAxisLine = border.GetLine_UnitFeet();
-                            ElementTransformUtils.RotateElement(m_ReviteDoc, familyInst.Id, rotAxisLine, angle);
+                            ElementTransformUtils.RotateElement(reviteDoc, familyInst.Id, rotAxisLine, angle);
                         }
                     }
                 }
@@ -132,26 +132,26 @@ namespace FenleVio.Logic
         /// Places one point component as a column-type instance at PtBase, then turns it about the
         /// vertical through that point. Returns true even when no instance was created.
         /// </summary>
-        public virtual bool CreateSimComponentGj(Autodesk.Revit.DB.Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimEntity bimEnt, CBimEntity_SimComponentEnt simMatEnt)
+        public virtual bool CreateSimComponentGj(Autodesk.Revit.DB.Document reviteDoc, CFloorCCInfo simLevelInfo, CBimEntity bimEnt, CBimEntity_SimComponentEnt simComponentEnt)
         {
             FamilySymbol tmpFamSymb = null;
             // A fastener whose VerZ is horizontal (|Z| < 0.0001 after normalising) uses "扣件2".
             // Other fasteners and all other components use "扣件1".
-            if (CBimEntity_SimComponentEnt.ComponentMode.eFastener == simMatEnt.ComponentType)
+            if (CBimEntity_SimComponentEnt.ComponentMode.eFastener == simComponentEnt.ComponentType)
             {
-                XYZ bVerZ = simMatEnt.VerZ.Normalize();
+                XYZ bVerZ = simComponentEnt.VerZ.Normalize();
                 if(Math.Abs(bVerZ.Z) < 0.0001)
                 {
-                    tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "扣件2", null);
+                    tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "扣件2", null);
                 }
                 else
                 {
-                    tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "扣件1", null);
+                    tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "扣件1", null);
                 }
             }
             else
             {
-                tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "扣件1", null);
+                tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "扣件1", null);
             }
             if (null == tmpFamSymb)
             {
@@ -164,15 +164,15 @@ namespace FenleVio.Logic
             }
 
             // 构件实体的创建
-            XYZ basePt = new XYZ(Unit.mmToFeet(simMatEnt.PtBase.X), Unit.mmToFeet(simMatEnt.PtBase.Y), Unit.mmToFeet(simMatEnt.PtBase.Z)); 
-            FamilyInstance familyInst = m_ReviteDoc.Create.NewFamilyInstance(basePt, tmpFamSymb, simLevelInfo.FloorLevel, StructuralType.Column);
+            XYZ basePt = new XYZ(Unit.mmToFeet(simComponentEnt.PtBase.X), Unit.mmToFeet(simComponentEnt.PtBase.Y), Unit.mmToFeet(simComponentEnt.PtBase.Z)); 
+            FamilyInstance familyInst = reviteDoc.Create.NewFamilyInstance(basePt, tmpFamSymb, simLevelInfo.FloorLevel, StructuralType.Column);
             if (null != familyInst)
             {
                 // 进行构件的角度的调整
-                XYZ desDir = new XYZ(simMatEnt.VerY.X, simMatEnt.VerY.Y, 0);
-                if (CBimEntity_SimComponentEnt.ComponentMode.eFastener == simMatEnt.ComponentType)
+                XYZ desDir = new XYZ(simComponentEnt.VerY.X, simComponentEnt.VerY.Y, 0);
+                if (CBimEntity_SimComponentEnt.ComponentMode.eFastener == simComponentEnt.ComponentType)
                 {
-                    XYZ bVerZ = simMatEnt.VerZ.Normalize();
+                    XYZ bVerZ = simComponentEnt.VerZ.Normalize();
                     if (Math.Abs(bVerZ.Z) < 0.0001)
                     {
                         desDir = bVerZ;
@@ -185,7 +185,7 @@ namespace FenleVio.Logic
                 if (Unit.CheckNeedRotate(rotateAngle))
                 {
                     Line rotAxisLine = Line.CreateBound(basePt, new XYZ(basePt.X, basePt.Y, basePt.Z + 10));
-                    ElementTransformUtils.RotateElement(m_ReviteDoc, familyInst.Id, rotAxisLine, rotateAngle);
+                    ElementTransformUtils.RotateElement(reviteDoc, familyInst.Id, rotAxisLine, rotateAngle);
                 }
             }
             return true;

@@ -59,8 +59,7 @@ namespace FenleVio.Logic
                 if (familySymbIdSet.Count > 0)
                 {
                     // 获取族类型
-                    FamilySymbol famSymb = reviteDoc.GetElement(familySymbIdSet.FirstOrDefault()) as FamilySymbol;
-                    return famSymb;
+                    return reviteDoc.GetElement(familySymbIdSet.FirstOrDefault()) as FamilySymbol;
                 }
             }
             return null;
@@ -107,8 +106,7 @@ namespace FenleVio.Logic
                             Autodesk.Revit.DB.Parameter para = famInst.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM); 
                             if (null != para)
                             {
-                                double dis = Unit.mmToFeet(tmpDW.GetBottomBG());
-                                para.Set(dis);
+                                para.Set(Unit.mmToFeet(tmpDW.GetBottomBG()));
                             }
                         }
                     }

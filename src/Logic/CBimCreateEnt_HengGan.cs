@@ -14,7 +14,7 @@ namespace FenleVio.Logic
     /// </summary>
     class CBimCreateEnt_HengGan : CBimCreateEnt_Base
     {
-        public override bool DoCreateSimGj(Autodesk.Revit.DB.Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Autodesk.Revit.DB.Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             List<CBimEntity> bimEntArr = componentInfo.BimEntityArr;
             foreach (CBimEntity enItor in bimEntArr)
@@ -25,7 +25,7 @@ namespace FenleVio.Logic
                 }
                 // The lookup receives the entity. If no type is found, the entity is skipped along
                 // with its fasteners.
-                FamilySymbol tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "横杆", enItor);
+                FamilySymbol tmpFamSymb = VelleRa.CBimFamilyFactory.FindFamilyStyle(reviteDoc, "横杆", enItor);
                 if (null == tmpFamSymb)
                 {
                     continue;
@@ -44,7 +44,7 @@ namespace FenleVio.Logic
                 for (int i = 0; i < borderArr.Count; i++)
                 {
                     CBimBorder border = borderArr[i];
-                    FamilyInstance familyInst = m_ReviteDoc.Create.NewFamilyInstance(border.GetCurve_UnitFeet(), tmpFamSymb, simLevelInfo.FloorLevel, StructuralType.Beam);
+                    FamilyInstance familyInst = reviteDoc.Create.NewFamilyInstance(border.GetCurve_UnitFeet(), tmpFamSymb, simLevelInfo.FloorLevel, StructuralType.Beam);
                     if (null != familyInst)
                     {
                         Parameter tmpPara;
@@ -63,7 +63,7 @@ namespace FenleVio.Logic
                     {
                         // Fasteners are placed through the base class after all tubes of this
                         // entity.
-                        this.CreateSimComponentGj(m_ReviteDoc, simLevelInfo, tmpHG, item);
+                        this.CreateSimComponentGj(reviteDoc, simLevelInfo, tmpHG, item);
                     }
                 }
             }

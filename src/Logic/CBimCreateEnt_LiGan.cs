@@ -13,7 +13,7 @@ namespace FenleVio.Logic
     /// </summary>
     class CBimCreateEnt_LiGan : CBimCreateEnt_Base
     {
-        public override bool DoCreateSimGj(Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             List<CBimEntity> euList = componentInfo.BimEntityArr;
             foreach (CBimEntity entity in euList)
@@ -28,19 +28,19 @@ namespace FenleVio.Logic
                 {
                     // The pole and the pad are looked up separately, so a pad is still placed when
                     // no pole family is found, and the reverse.
-                    FamilySymbol wallStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "立杆", entity);
-                    if (wallStyle != null)
+                    FamilySymbol lgStyle = CBimFamilyFactory.FindFamilyStyle(reviteDoc, "立杆", entity);
+                    if (lgStyle != null)
                     {
-                        if (!wallStyle.IsActive)
+                        if (!lgStyle.IsActive)
                         {
-                            wallStyle.Activate();
+                            lgStyle.Activate();
                         }
                         // Insert points are held in millimetres; each coordinate is converted to
                         // feet.
                         XYZ LGInsertPt = pLigGan.InterPt;
-                        XYZ LGDbInsertPt = new XYZ(Unit.mmToFeet(LGInsertPt.X), Unit.mmToFeet(LGInsertPt.Y), Unit.mmToFeet(LGInsertPt.Z));
-                        Autodesk.Revit.DB.FamilyInstance insFamily = m_ReviteDoc.Create.NewFamilyInstance(LGDbInsertPt,
-                            wallStyle, simLevelInfo.FloorLevel,
+                        XYZ LGInsertPtFeet = new XYZ(Unit.mmToFeet(LGInsertPt.X), Unit.mmToFeet(LGInsertPt.Y), Unit.mmToFeet(LGInsertPt.Z));
+                        Autodesk.Revit.DB.FamilyInstance insFamily = reviteDoc.Create.NewFamilyInstance(LGInsertPtFeet,
+                            lgStyle, simLevelInfo.FloorLevel,
                              Autodesk.Revit.DB.Structure.StructuralType.Column);
                         if (insFamily != null)
                         {
@@ -48,10 +48,10 @@ namespace FenleVio.Logic
 
                             // Parameters are found by name; a family without this name keeps its
                             // default value and no error is raised.
-                            Parameter pLevelPar = insFamily.LookupParameter("立杆高度");
-                            if (pLevelPar != null)
+                            Parameter pLgHeightPar = insFamily.LookupParameter("立杆高度");
+                            if (pLgHeightPar != null)
                             {
-                                pLevelPar.Set(Unit.mmToFeet(pLigGan.GetLgHeight()));
+                                pLgHeightPar.Set(Unit.mmToFeet(pLigGan.GetLgHeight()));
                             }
 
                         }
@@ -59,19 +59,19 @@ namespace FenleVio.Logic
                 }
                   //生成垫板
                 {
-                    FamilySymbol wallStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, "垫板", entity);
-                    if (wallStyle != null)
+                    FamilySymbol dbStyle = CBimFamilyFactory.FindFamilyStyle(reviteDoc, "垫板", entity);
+                    if (dbStyle != null)
                     {
-                        if (!wallStyle.IsActive)
+                        if (!dbStyle.IsActive)
                         {
-                            wallStyle.Activate();
+                            dbStyle.Activate();
                         }
                         // The pad goes at its own insert point, not the pole's, and is also placed
                         // as a column-type instance.
                         XYZ DbInsertPt = pLigGan.DbInsertPt;
-                        XYZ DbDbInsertPt = new XYZ(Unit.mmToFeet(DbInsertPt.X), Unit.mmToFeet(DbInsertPt.Y), Unit.mmToFeet(DbInsertPt.Z));
-                        Autodesk.Revit.DB.FamilyInstance insFamily = m_ReviteDoc.Create.NewFamilyInstance(DbDbInsertPt,
-                            wallStyle, simLevelInfo.FloorLevel,
+                        XYZ DbInsertPtFeet = new XYZ(Unit.mmToFeet(DbInsertPt.X), Unit.mmToFeet(DbInsertPt.Y), Unit.mmToFeet(DbInsertPt.Z));
+                        Autodesk.Revit.DB.FamilyInstance insFamily = reviteDoc.Create.NewFamilyInstance(DbInsertPtFeet,
+                            dbStyle, simLevelInfo.FloorLevel,
                              Autodesk.Revit.DB.Structure.StructuralType.Column);
                         if (insFamily != null)
                         {
@@ -104,7 +104,7 @@ namespace FenleVio.Logic
                 {
                     foreach (CBimEntity_SimComponentEnt pSecGj in arrComponentEnt)
                     {
-                        CreateSimComponentGj(m_ReviteDoc, simLevelInfo, pLigGan, pSecGj);
+                        CreateSimComponentGj(reviteDoc, simLevelInfo, pLigGan, pSecGj);
                     }
                 }
 

@@ -14,7 +14,7 @@ namespace FenleVio.Logic
     /// </summary>
     class CBimCreateEnt_Liang : CBimCreateEnt_Base
     {
-        public override bool DoCreateSimGj(Document m_ReviteDoc,CFloorCCInfo simLevelInfo,CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Document reviteDoc,CFloorCCInfo simLevelInfo,CBimComponentInfo componentInfo)
         {
             CBimGjVectorInfo.CBimSimGjVectorInfo pVecInfo = CBIMDataInterface.Instance().GetVectorInfo(componentInfo.GetVectorId());
             List<CBimEntity> euList = componentInfo.BimEntityArr;
@@ -26,20 +26,20 @@ namespace FenleVio.Logic
                     continue;
                 }
 
-                FamilySymbol wallStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, pVecInfo.FamilyName, entity);
-                if (wallStyle != null)
+                FamilySymbol famStyle = CBimFamilyFactory.FindFamilyStyle(reviteDoc, pVecInfo.FamilyName, entity);
+                if (famStyle != null)
                 {
                     // A family symbol must be active before instances of it can be placed.
-                    if (!wallStyle.IsActive)
+                    if (!famStyle.IsActive)
                     {
-                        wallStyle.Activate();
+                        famStyle.Activate();
                     }
 
                     CBimEntity_Liang liang = (CBimEntity_Liang)entity;
                     // The border curve is converted to feet, Revit's internal length unit, before
                     // placement.
-                    Autodesk.Revit.DB.FamilyInstance insFamily = m_ReviteDoc.Create.NewFamilyInstance(liang.LiangBorder.GetCurve_UnitFeet(),
-                        wallStyle,simLevelInfo.FloorLevel,Autodesk.Revit.DB.Structure.StructuralType.Beam);
+                    Autodesk.Revit.DB.FamilyInstance insFamily = reviteDoc.Create.NewFamilyInstance(liang.LiangBorder.GetCurve_UnitFeet(),
+                        famStyle,simLevelInfo.FloorLevel,Autodesk.Revit.DB.Structure.StructuralType.Beam);
                     if (insFamily != null)
                     {
                         Parameter pLevelPar = insFamily.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM);
@@ -72,7 +72,7 @@ namespace FenleVio.Logic
                     {
                         foreach (CBimEntity_SimMatEnt pGj in liang.SimMatEntArr)
                         {
-                            CreateSimMatGj(m_ReviteDoc, simLevelInfo, entity, pGj);
+                            CreateSimMatGj(reviteDoc, simLevelInfo, entity, pGj);
                         }
                     }
 
@@ -81,7 +81,7 @@ namespace FenleVio.Logic
                     {
                         foreach (CBimEntity_SimComponentEnt pSecGj in arrComponentEnt)
                         {
-                            CreateSimComponentGj(m_ReviteDoc, simLevelInfo, liang, pSecGj);
+                            CreateSimComponentGj(reviteDoc, simLevelInfo, liang, pSecGj);
                         }
                     }
                 }

@@ -18,16 +18,16 @@ namespace FenleVio.Logic
         /// <summary>
         /// 查找暗柱图元样式
         /// </summary>
-        /// <param name="m_ReviteDoc"></param>
+        /// <param name="reviteDoc"></param>
         /// <param name="simLevelInfo"></param>
         /// <param name="anZhuBimEnt">附属构件，主要记载了要放置的样式的ID</param>
         /// <param name="sFamilyName">主要是返回样式名称，用于效验是否存在族该样式所在的族</param>
         /// <returns></returns>
-        protected bool LoadAnZhu_FamilyStyle(Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimEntity_AnZhu anZhuBimEnt, ref string sFamilyName)
+        protected bool LoadAnZhu_FamilyStyle(Document reviteDoc, CFloorCCInfo simLevelInfo, CBimEntity_AnZhu anZhuBimEnt, ref string sFamilyName)
         {
             // Returns false and leaves sFamilyName unchanged when the load gives back no family.
             Family fam = null;
-            m_ReviteDoc.LoadFamily(anZhuBimEnt.FamilyPath, out fam);
+            reviteDoc.LoadFamily(anZhuBimEnt.FamilyPath, out fam);
             if(fam == null)
             {
                 return false;
@@ -40,11 +40,11 @@ namespace FenleVio.Logic
         /// <summary>
         /// 进行图元创建
         /// </summary>
-        /// <param name="m_ReviteDoc"></param>
+        /// <param name="reviteDoc"></param>
         /// <param name="simLevelInfo"></param>
         /// <param name="componentInfo"></param>
         /// <returns></returns>
-        public override bool DoCreateSimGj(Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             //获取矢量信息(记录矢量的样式名称)
             CBimGjVectorInfo.CBimSimGjVectorInfo vectorInfo = CBIMDataInterface.Instance().GetVectorInfo(componentInfo.GetVectorId());
@@ -64,14 +64,14 @@ namespace FenleVio.Logic
                 {
                     // The return value is ignored, so sFamilyName is filled only when the family
                     // load succeeds.
-                    LoadAnZhu_FamilyStyle(m_ReviteDoc, simLevelInfo, entity as CBimEntity_AnZhu, ref sFamilyName);
+                    LoadAnZhu_FamilyStyle(reviteDoc, simLevelInfo, entity as CBimEntity_AnZhu, ref sFamilyName);
                 }
                 else if (entity.GetType() == typeof(CBimEntity_Pole))
                 {
                     beMainStyle = true;
                     sFamilyName = vectorInfo.FamilyName;
                 }
-                famStyle = CBimFamilyFactory.FindFamilyStyle(m_ReviteDoc, sFamilyName, entity);
+                famStyle = CBimFamilyFactory.FindFamilyStyle(reviteDoc, sFamilyName, entity);
                 if (famStyle != null)
                 {
                     // Source coordinates are in millimetres, and Revit takes lengths in feet.
@@ -82,7 +82,7 @@ namespace FenleVio.Logic
                     {
                         famStyle.Activate();
                     }
-                    FamilyInstance pillar = m_ReviteDoc.Create.NewFamilyInstance(ptCenter, famStyle, simLevelInfo.FloorLevel, StructuralType.Column);
+                    FamilyInstance pillar = reviteDoc.Create.NewFamilyInstance(ptCenter, famStyle, simLevelInfo.FloorLevel, StructuralType.Column);
                     if (pillar != null)
                     {
                         //调整一下过来
@@ -92,48 +92,44 @@ namespace FenleVio.Logic
                             // The axis is vertical through the insertion point. Its 10-foot length
                             // only fixes the direction.
                             Line lineRotateAxis = Line.CreateBound(ptCenter, new XYZ(ptCenter.X, ptCenter.Y, ptCenter.Z + 10));
-                            ElementTransformUtils.RotateElement(m_ReviteDoc, pillar.Id, lineRotateAxis, dRotateAngle);
+                            ElementTransformUtils.RotateElement(reviteDoc, pillar.Id, lineRotateAxis, dRotateAngle);
                         }
                         //柱的参考标高
                         Parameter para_BaseLvl = pillar.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM);
                         if (para_BaseLvl != null)
                         {
-                            ElementId baseElevation = simLevelInfo.FloorLevel.Id;
-                            para_BaseLvl.Set(baseElevation);
+                            para_BaseLvl.Set(simLevelInfo.FloorLevel.Id);
                         }
                         Parameter paraHeightOffsetValue = pillar.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM);
                         if (paraHeightOffsetValue != null)
                         {
-                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetBottomBG());
-                            paraHeightOffsetValue.Set(dPaiHu);
+                            paraHeightOffsetValue.Set(Unit.mmToFeet(zhuBimEnt.GetBottomBG()));
                         }
 
                         //标高
                         Parameter para_TopLvl = pillar.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM);
                         if (para_TopLvl != null)
                         {
-                            ElementId baseElevation = simLevelInfo.FloorLevel.Id;
-                            para_TopLvl.Set(baseElevation);
+                            para_TopLvl.Set(simLevelInfo.FloorLevel.Id);
                         }
                         //混凝土标高
                         Parameter paraHeightOffsetValue_TopOffet = pillar.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);
                         if (paraHeightOffsetValue_TopOffet != null)
                         {
-                            double dPaiHu = Unit.mmToFeet(zhuBimEnt.GetTopBG());
-                            paraHeightOffsetValue_TopOffet.Set(dPaiHu);
+                            paraHeightOffsetValue_TopOffet.Set(Unit.mmToFeet(zhuBimEnt.GetTopBG()));
                         }
 
                         //镜像
-                        if (beMainStyle && zhuBimEnt.Mirror && ElementTransformUtils.CanMirrorElement(m_ReviteDoc, pillar.Id))
+                        if (beMainStyle && zhuBimEnt.Mirror && ElementTransformUtils.CanMirrorElement(reviteDoc, pillar.Id))
                         {
                             //镜像平面 -- 绕逆时针旋转90度
                             XYZ vec = GeoFun.rotateBy(zhuBimEnt.VerX, Math.PI / 2);
                             Plane plane = new Plane(vec, ptCenter);
-                            ElementTransformUtils.MirrorElement(m_ReviteDoc, pillar.Id, plane);
+                            ElementTransformUtils.MirrorElement(reviteDoc, pillar.Id, plane);
                             // MirrorElement adds a mirrored copy and keeps the source, so the
                             // source is deleted to leave a single column. pillar is not used after
                             // this point.
-                            m_ReviteDoc.Delete(pillar.Id);//删除原图元
+                            reviteDoc.Delete(pillar.Id);//删除原图元
                         }
 
                         //填充
@@ -141,7 +137,7 @@ namespace FenleVio.Logic
                         {
                             foreach (CBimEntity_SimMatEnt simMat in zhuBimEnt.SimMatEntArr)
                             {
-                                CreateSimMatGj(m_ReviteDoc, simLevelInfo, entity,simMat);
+                                CreateSimMatGj(reviteDoc, simLevelInfo, entity,simMat);
                             }
                         }
 
@@ -151,7 +147,7 @@ namespace FenleVio.Logic
                         {
                             foreach (CBimEntity_SimComponentEnt componentEnt in arySimComponentEnt)
                             {
-                                CreateSimComponentGj(m_ReviteDoc, simLevelInfo, zhuBimEnt, componentEnt);
+                                CreateSimComponentGj(reviteDoc, simLevelInfo, zhuBimEnt, componentEnt);
                             }
                         }
                     }

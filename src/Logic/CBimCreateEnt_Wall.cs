@@ -144,17 +144,17 @@ namespace FenleVio.Logic
         /// <summary>
         /// 进行图元创建
         /// </summary>
-        /// <param name="m_ReviteDoc"></param>
+        /// <param name="reviteDoc"></param>
         /// <param name="simLevelInfo"></param>
         /// <param name="componentInfo"></param>
         /// <returns></returns>
-        public override bool DoCreateSimGj(Document m_ReviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
+        public override bool DoCreateSimGj(Document reviteDoc, CFloorCCInfo simLevelInfo, CBimComponentInfo componentInfo)
         {
             //获取矢量信息
-            CBimGjVectorInfo.CBimSimGjVectorInfo vectorInfo = CBIMDataInterface.Instance().GetVectorInfo(componentInfo.GetVectorId());
+            CBIMDataInterface.Instance().GetVectorInfo(componentInfo.GetVectorId());
 
             //获取墙类型
-            WallType wallType = GetFamily_WallType(m_ReviteDoc, componentInfo);
+            WallType wallType = GetFamily_WallType(reviteDoc, componentInfo);
             if(wallType == null)
             {
                 return false;
@@ -168,67 +168,67 @@ namespace FenleVio.Logic
                 {
                     continue;
                 }
-                CBimEntity_Wall anwang = (CBimEntity_Wall)entity;
+                CBimEntity_Wall wallEnt = (CBimEntity_Wall)entity;
                 //墙主体
 
-                //获取梁边线
-                CBimBorder borderLiang = anwang.WallBorder;
+                //获取墙边线
+                CBimBorder borderWall = wallEnt.WallBorder;
 
-                //根据梁边线位置，计算出对应的上下表面
-                //上下表面比梁的线多了个来回线
-                XYZ wallStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetStartDiBg()));
-                XYZ wallEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetEndDiBg()));
-                XYZ wallDEnd = new XYZ(Unit.mmToFeet(borderLiang.EndPt.X), Unit.mmToFeet(borderLiang.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetEndDingBg()));
-                XYZ wallDStart = new XYZ(Unit.mmToFeet(borderLiang.StartPt.X), Unit.mmToFeet(borderLiang.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + anwang.GetStartDingBg()));
+                //根据墙边线位置，计算出对应的上下表面
+                //上下表面比墙的线多了个来回线
+                XYZ wallStart = new XYZ(Unit.mmToFeet(borderWall.StartPt.X), Unit.mmToFeet(borderWall.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + wallEnt.GetStartDiBg()));
+                XYZ wallEnd = new XYZ(Unit.mmToFeet(borderWall.EndPt.X), Unit.mmToFeet(borderWall.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + wallEnt.GetEndDiBg()));
+                XYZ wallDEnd = new XYZ(Unit.mmToFeet(borderWall.EndPt.X), Unit.mmToFeet(borderWall.EndPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + wallEnt.GetEndDingBg()));
+                XYZ wallDStart = new XYZ(Unit.mmToFeet(borderWall.StartPt.X), Unit.mmToFeet(borderWall.StartPt.Y), Unit.mmToFeet(simLevelInfo.LDMBG + wallEnt.GetStartDingBg()));
 
-                CBimBorder borderDi = new CBimBorder(wallStart, wallEnd, borderLiang.Bugle);
+                CBimBorder borderDi = new CBimBorder(wallStart, wallEnd, borderWall.Bugle);
 
                 //创建图元
                 Wall wall = null;
-                if (borderLiang.IsArc)
+                if (borderWall.IsArc)
                 {//弧线
                     //创建弧形墙--传入的底边界一定是弧形线
                     //创建矩形墙--传入的底边界可以直线或弧线
                     double wallHeiht = wallDStart.Z - wallStart.Z;//墙高
                     // The base offset is the wall's bottom elevation above its storey's level.
-                    wall = Wall.Create(m_ReviteDoc, borderDi.GetCurve(), wallType.Id, simLevelInfo.FloorLevel.Id, wallHeiht, Unit.mmToFeet(anwang.GetStartDiBg()), true, false);
+                    wall = Wall.Create(reviteDoc, borderDi.GetCurve(), wallType.Id, simLevelInfo.FloorLevel.Id, wallHeiht, Unit.mmToFeet(wallEnt.GetStartDiBg()), true, false);
                 }
                 else
                 {//直线--需要创建多条线
                     List<Curve> curveList = new List<Curve>();
-                    CBimBorder bordertemp1 = new CBimBorder(wallEnd, wallDEnd, 0);
-                    CBimBorder bordertemp2 = new CBimBorder(wallDStart, wallDEnd, borderLiang.Bugle);
-                    CBimBorder bordertempe4 = new CBimBorder(wallDStart, wallStart, 0);
+                    CBimBorder borderEnd = new CBimBorder(wallEnd, wallDEnd, 0);
+                    CBimBorder borderDing = new CBimBorder(wallDStart, wallDEnd, borderWall.Bugle);
+                    CBimBorder borderStart = new CBimBorder(wallDStart, wallStart, 0);
                     
         
                     curveList.Add(borderDi.GetCurve());
-                    curveList.Add(bordertemp1.GetCurve());
-                    curveList.Add(bordertemp2.GetCurve());
-                    curveList.Add(bordertempe4.GetCurve());
+                    curveList.Add(borderEnd.GetCurve());
+                    curveList.Add(borderDing.GetCurve());
+                    curveList.Add(borderStart.GetCurve());
                     // The four edges (bottom, end side, top, start side) form a vertical profile.
                     // This lets the top follow a different height at each end.
-                    wall = Wall.Create(m_ReviteDoc, curveList, wallType.Id, simLevelInfo.FloorLevel.Id, false);
+                    wall = Wall.Create(reviteDoc, curveList, wallType.Id, simLevelInfo.FloorLevel.Id, false);
                 }
-                CCADHandle2ObjectOpr.Instance().AddWallElement(simLevelInfo.FloorCC, anwang.Handle, wall);
-                Parameter parmLiangHint = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET);
+                CCADHandle2ObjectOpr.Instance().AddWallElement(simLevelInfo.FloorCC, wallEnt.Handle, wall);
+                Parameter parmBaseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET);
 
 
                 //填充
-                if(anwang.SimMatEntArr != null)
+                if(wallEnt.SimMatEntArr != null)
                 {
-                    foreach (CBimEntity_SimMatEnt simMat in anwang.SimMatEntArr)
+                    foreach (CBimEntity_SimMatEnt simMat in wallEnt.SimMatEntArr)
                     {
-                        CreateSimMatGj(m_ReviteDoc, simLevelInfo, entity,simMat);
+                        CreateSimMatGj(reviteDoc, simLevelInfo, entity,simMat);
                     }
                 }
 
                 //创建玻璃幕墙梃
-                CBimEntity_SimComponentEnt[] arySimComponentEnt = anwang.SimComponentEntArr;
+                CBimEntity_SimComponentEnt[] arySimComponentEnt = wallEnt.SimComponentEntArr;
                 if (arySimComponentEnt != null)
                 {
                     foreach (CBimEntity_SimComponentEnt componentEnt in arySimComponentEnt)
                     {
-                        CreateSimComponentGj(m_ReviteDoc, simLevelInfo, anwang, componentEnt);
+                        CreateSimComponentGj(reviteDoc, simLevelInfo, wallEnt, componentEnt);
                     }
                 }
             }

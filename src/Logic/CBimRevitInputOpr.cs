@@ -106,7 +106,7 @@ namespace FenleVio.Logic
                         // elevation is set just below, the same as for reused levels.
                         pLevel = Level.Create(m_ReviteDoc,0);
                         pLevel.Name = m_LevelInfo.GetFloorLevelName(pFloorCCInfoItem);
-                        ViewPlan PlanView = ViewPlan.Create(m_ReviteDoc, elePlanView, pLevel.Id);
+                        ViewPlan.Create(m_ReviteDoc, elePlanView, pLevel.Id);
                     }
 
                     Parameter pParameter = pLevel.get_Parameter(BuiltInParameter.DATUM_ELEVATION_PARAM);
@@ -160,13 +160,13 @@ namespace FenleVio.Logic
             try
             {
                 CBimAxis pAxis = new CBimAxis(1);
-                List<CBimBorder> m_arrAxis = pAxis.AxisBorderArr;
+                List<CBimBorder> arrAxis = pAxis.AxisBorderArr;
                 List<string> arrAxisName = pAxis.AxisNameArr;
                 // Axis curves and names are parallel lists; arrAxisName must have at least as many
                 // entries.
-                for (int i = 0; i < m_arrAxis.Count; i++)
+                for (int i = 0; i < arrAxis.Count; i++)
                 {
-                    CBimBorder pBorder = m_arrAxis[i];
+                    CBimBorder pBorder = arrAxis[i];
                     Curve pCurve = pBorder.GetCurve_UnitFeet();
                     Autodesk.Revit.DB.Grid evGrid = null;
                     if (null != pCurve)
@@ -184,22 +184,22 @@ namespace FenleVio.Logic
                         // Bubble settings are written to the grid type, so they apply to every
                         // grid sharing that type and are rewritten for each grid.
                         Autodesk.Revit.DB.GridType pAxisType = m_ReviteDoc.GetElement(evGrid.GetTypeId()) as Autodesk.Revit.DB.GridType;
-                        Parameter pParation = pAxisType.get_Parameter(BuiltInParameter.GRID_BUBBLE_END_1);
-                        if (pParation != null)
+                        Parameter pBubbleEnd1 = pAxisType.get_Parameter(BuiltInParameter.GRID_BUBBLE_END_1);
+                        if (pBubbleEnd1 != null)
                         {
-                            pParation.Set(1);
+                            pBubbleEnd1.Set(1);
                         }
 
-                        Parameter pSle = pAxisType.get_Parameter(BuiltInParameter.GRID_BUBBLE_END_2);
-                        if (pSle != null)
+                        Parameter pBubbleEnd2 = pAxisType.get_Parameter(BuiltInParameter.GRID_BUBBLE_END_2);
+                        if (pBubbleEnd2 != null)
                         {
-                            pSle.Set(1);
+                            pBubbleEnd2.Set(1);
                         }
 
-                        Parameter pSbndW = pAxisType.get_Parameter(BuiltInParameter.DATUM_BUBBLE_LOCATION_IN_ELEV);
-                        if (pSbndW != null)
+                        Parameter pBubbleInElev = pAxisType.get_Parameter(BuiltInParameter.DATUM_BUBBLE_LOCATION_IN_ELEV);
+                        if (pBubbleInElev != null)
                         {
-                            pSbndW.Set(0);
+                            pBubbleInElev.Set(0);
                         }
                     }
                 }
