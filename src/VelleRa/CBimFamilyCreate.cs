@@ -81,17 +81,17 @@ namespace FenleVio.VelleRa
                 collector.OfCategory(catagory);
 
             IList<Element> allElement = collector.ToElements();
-            Element wallType = null;
+            Element familyType = null;
             foreach (Element ele in allElement)
             {
                 if (ele.Name.Equals(familyTypeName))
                 {
-                    wallType = ele;
+                    familyType = ele;
                     break;
                 }
             }
 
-            return wallType;
+            return familyType;
         }
 
         /// <summary>
@@ -106,7 +106,6 @@ namespace FenleVio.VelleRa
             opt.ComputeReferences = true;//相关对象参照的模式
 
             GeometryElement geom = pBox.get_Geometry(opt);
-            PlanarFace planarFace = null;
             foreach (GeometryObject geomObj in geom)
             {
                 if (geomObj is Solid)
@@ -118,13 +117,12 @@ namespace FenleVio.VelleRa
                         PlanarFace planarface = f as PlanarFace;
                         if (null != planarface && planarface.FaceNormal.IsAlmostEqualTo(normal))
                         {
-                            XYZ end = refPlane.BubbleEnd;
-                            XYZ start = refPlane.FreeEnd;
-                            Line line = Line.CreateBound(end, start);
+                            XYZ bubbleEnd = refPlane.BubbleEnd;
+                            XYZ freeEnd = refPlane.FreeEnd;
+                            Line line = Line.CreateBound(bubbleEnd, freeEnd);
                             if (planarface.Intersect(line) == SetComparisonResult.Subset)
                             {
-                                planarFace = planarface;
-                                return planarFace;
+                                return planarface;
                             }
                         }
                     }
@@ -143,7 +141,6 @@ namespace FenleVio.VelleRa
             opt.ComputeReferences = true;//相关对象参照的模式
 
             GeometryElement geom = pBox.get_Geometry(opt);
-            PlanarFace planarFace = null;
             foreach (GeometryObject geomObj in geom)
             {
                 if (geomObj is Solid)
@@ -155,8 +152,7 @@ namespace FenleVio.VelleRa
                         PlanarFace planarface = f as PlanarFace;
                         if (null != planarface && planarface.FaceNormal.IsAlmostEqualTo(normal))
                         {
-                            planarFace = planarface;
-                            return planarFace;
+                            return planarface;
                         }
                     }
                 }
@@ -169,7 +165,6 @@ namespace FenleVio.VelleRa
         /// </summary>
         protected PlanarFace findFace(GeometryElement geomEles, XYZ normal)
         {
-            PlanarFace planarFace = null;
             foreach (GeometryObject geomObj in geomEles)
             {
                 if (geomObj is Solid)
@@ -181,8 +176,7 @@ namespace FenleVio.VelleRa
                         PlanarFace planarface = f as PlanarFace;
                         if (null != planarface && planarface.FaceNormal.IsAlmostEqualTo(normal))
                         {
-                            planarFace = planarface;
-                            return planarFace;
+                            return planarface;
                         }
                     }
                 }
@@ -232,19 +226,19 @@ namespace FenleVio.VelleRa
                 {
                     //圆弧
                     CPMVectorEntityInfo_ArcDD temD = (CPMVectorEntityInfo_ArcDD)d;
-                    XYZ Pt1 = null;
-                    XYZ Pt2 = null;
-                    XYZ Pt3 = null;
-                    GetPoint3d_PtInfo(temD.PtHigh, ref Pt1);
-                    GetPoint3d_PtInfo(temD.PtStart, ref Pt2);
-                    GetPoint3d_PtInfo(temD.PtEnd, ref Pt3);
+                    XYZ ptHigh = null;
+                    XYZ ptStart = null;
+                    XYZ ptEnd = null;
+                    GetPoint3d_PtInfo(temD.PtHigh, ref ptHigh);
+                    GetPoint3d_PtInfo(temD.PtStart, ref ptStart);
+                    GetPoint3d_PtInfo(temD.PtEnd, ref ptEnd);
 
-                    double d0 = Pt1.DistanceTo(Pt2);
-                    double d1 = Pt2.DistanceTo(Pt3);
+                    double d0 = ptHigh.DistanceTo(ptStart);
+                    double d1 = ptStart.DistanceTo(ptEnd);
                     double bulge = Math.Sqrt(Math.Max(((4 * d0 * d0) / (d1 * d1)) - 1, 0.0));
 
-                    XYZ vecAB = Pt3 - Pt2;
-                    XYZ vecAC = Pt1 - Pt2;
+                    XYZ vecAB = ptEnd - ptStart;
+                    XYZ vecAC = ptHigh - ptStart;
                     XYZ normalV1 = vecAB.CrossProduct(vecAC);
                     normalV1 = normalV1.Normalize();
                     XYZ normalV2 = new XYZ(0, 0, 1);
@@ -254,7 +248,7 @@ namespace FenleVio.VelleRa
                     }
                     // Start, end, then a point on the arc; a high point lying on the chord makes
                     // Revit throw.
-                    Autodesk.Revit.DB.Arc arc = Autodesk.Revit.DB.Arc.Create(Pt2, Pt3, Pt1);
+                    Autodesk.Revit.DB.Arc arc = Autodesk.Revit.DB.Arc.Create(ptStart, ptEnd, ptHigh);
                     arr.Append(arc);
                 }
                 else if (d.GetType() == typeof(CPMVectorEntityInfo_XHNBian))

@@ -66,23 +66,23 @@ namespace FenleVio.VelleRa
 
                     trans.Commit();
 
-                    string sSimFmlyRftName = string.Format("AnZhu_{0:d}", iAnZhuID);
+                    string sAnZhuFamilyName = string.Format("AnZhu_{0:d}", iAnZhuID);
 
                     string sDataPath = "";
                     Unit.GetSysDataPath(out sDataPath);
                     // With iAnZhuID 3 the file is the data path plus \temp\AnZhu_3.rfa, in the folder
                     // CBimFamilyFactory writes the other families to.
-                    string sSimAnZhuRftPath = String.Format("{0:s}\\temp\\{1:s}.rfa", sDataPath, sSimFmlyRftName);
+                    string sAnZhuFamilyPath = String.Format("{0:s}\\temp\\{1:s}.rfa", sDataPath, sAnZhuFamilyName);
                     Directory.CreateDirectory(sDataPath + "\\temp");
                     // SaveAs throws when the target file exists, so a file left by an earlier run
                     // is removed first.
-                    File.Delete(sSimAnZhuRftPath);
-                    famliyDoc.SaveAs(sSimAnZhuRftPath);
+                    File.Delete(sAnZhuFamilyPath);
+                    famliyDoc.SaveAs(sAnZhuFamilyPath);
 
                     // Set only after a successful save, so a failed build leaves the entity's
                     // family fields unchanged.
-                    anZhuEnt.FamilyPath = sSimAnZhuRftPath;
-                    anZhuEnt.FamilyName = sSimFmlyRftName;
+                    anZhuEnt.FamilyPath = sAnZhuFamilyPath;
+                    anZhuEnt.FamilyName = sAnZhuFamilyName;
                 }
             }
             catch (Exception e)
@@ -118,11 +118,11 @@ namespace FenleVio.VelleRa
             // column.
             Plane geomPlane = new Plane(new XYZ(0, 0, 1), new XYZ(0, 0, 0));
             SketchPlane sketch = SketchPlane.Create(famliyDoc, geomPlane);
-            const double DIAMETER = 2500;
-            double height = Unit.mmToFeet(DIAMETER);
+            const double EXTRUSION_HEIGHT = 2500;
+            double height = Unit.mmToFeet(EXTRUSION_HEIGHT);
 
-            bool IsAddRefPlane = true;
-            Extrusion pBox = famliyDoc.FamilyCreate.NewExtrusion(IsAddRefPlane, jmCurveArrArray, sketch, height);
+            bool isSolid = true;
+            Extrusion pBox = famliyDoc.FamilyCreate.NewExtrusion(isSolid, jmCurveArrArray, sketch, height);
             if (null == pBox)
             { return false; }
             #endregion

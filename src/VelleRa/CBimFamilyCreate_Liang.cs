@@ -170,12 +170,12 @@ namespace FenleVio.VelleRa
                     return false;
 
                 //矢量X值异常时，进行矢量变换操作 (构件边界与使用时的变换矩阵不同)
-                Transform tTemp = Transform.CreateRotationAtPoint(XYZ.BasisX, Unit.PI / 2.0, XYZ.Zero);
-                Transform tSecond = Transform.CreateRotationAtPoint(XYZ.BasisZ, -Unit.PI / 2.0, XYZ.Zero);
-                // The product applies tSecond first and tTemp second. For example, section point
+                Transform rotAboutX = Transform.CreateRotationAtPoint(XYZ.BasisX, Unit.PI / 2.0, XYZ.Zero);
+                Transform rotAboutZ = Transform.CreateRotationAtPoint(XYZ.BasisZ, -Unit.PI / 2.0, XYZ.Zero);
+                // The product applies rotAboutZ first and rotAboutX second. For example, section point
                 // (1,0,0) ends at (0,0,-1), and (0,1,0) ends at (1,0,0). Swapping the operands
                 // gives a different result.
-                Transform transform = tTemp * tSecond;
+                Transform transform = rotAboutX * rotAboutZ;
                 GeoFun.Transform_Curve(transform, curveArrArr);
 
                 //Sweep放样图元创建
@@ -222,7 +222,7 @@ namespace FenleVio.VelleRa
             // contain these names.
             View FloorPlan = findElement(famliyDoc, typeof(View), "参照标高") as View;
 
-            ReferencePlane wra1 = findElement(famliyDoc, typeof(ReferencePlane), "杆件左") as ReferencePlane;
+            ReferencePlane refPlaneLeft = findElement(famliyDoc, typeof(ReferencePlane), "杆件左") as ReferencePlane;
             // The face whose normal points to -X is aligned to the left plane, and the +X face is
             // aligned to the right plane.
             PlanarFace pf = findFace(sweep.get_Geometry(opt), new XYZ(-1, 0, 0));
@@ -230,13 +230,13 @@ namespace FenleVio.VelleRa
             if (null != pf)
             {
                 reference = pf.Reference;
-                famliyDoc.FamilyCreate.NewAlignment(FloorPlan, wra1.GetReference(), reference);
+                famliyDoc.FamilyCreate.NewAlignment(FloorPlan, refPlaneLeft.GetReference(), reference);
             }
 
-            ReferencePlane wra2 = findElement(famliyDoc, typeof(ReferencePlane), "杆件右") as ReferencePlane;
+            ReferencePlane refPlaneRight = findElement(famliyDoc, typeof(ReferencePlane), "杆件右") as ReferencePlane;
             PlanarFace pf2 = findFace(sweep.get_Geometry(opt), new XYZ(1, 0, 0));
             reference = pf2.Reference;
-            famliyDoc.FamilyCreate.NewAlignment(FloorPlan, wra2.GetReference(), reference);
+            famliyDoc.FamilyCreate.NewAlignment(FloorPlan, refPlaneRight.GetReference(), reference);
         }
     }
 }

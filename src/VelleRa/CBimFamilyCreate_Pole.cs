@@ -112,12 +112,12 @@ namespace FenleVio.VelleRa
             // Sketch on z = 0, so the solid spans z = 0 up to 2500 mm, about 8.2 ft.
             Plane geomPlane = new Plane(new XYZ(0, 0, 1), new XYZ(0, 0, 0));
             SketchPlane sketch = SketchPlane.Create(famliyDoc, geomPlane);
-            const double DIAMETER = 2500;
-            double height = Unit.mmToFeet(DIAMETER);
+            const double EXTRUSION_HEIGHT = 2500;
+            double height = Unit.mmToFeet(EXTRUSION_HEIGHT);
 
-            bool IsAddRefPlane = true;
+            bool isSolid = true;
             // True here makes the extrusion solid rather than void.
-            Extrusion pBox = famliyDoc.FamilyCreate.NewExtrusion(IsAddRefPlane, jmCurveArrArray, sketch, height);
+            Extrusion pBox = famliyDoc.FamilyCreate.NewExtrusion(isSolid, jmCurveArrArray, sketch, height);
             if (null == pBox)
             { return false; }
             #endregion

@@ -78,15 +78,15 @@ namespace FenleVio.VelleRa
                     }
                     else if (iVectorId < OwnVectorId)
                     {
-                        string sFamilyFilePath = "";
-                        sFamilyPath = GetSysFamilyFilePath(family.FamilyType, iVectorId, ref sFamilyName, ref sFamilyFilePath);
+                        string sTempFilePath = "";
+                        sFamilyPath = GetSysFamilyFilePath(family.FamilyType, iVectorId, ref sFamilyName, ref sTempFilePath);
                         if (sFamilyPath == null)
                             continue;
                         // The old output file is removed so the new family replaces it. Deleting a
                         // missing file does not throw.
                         File.Delete(sFamilyPath);
                         famCreateObj = new CBimFamilyCreate_Sys(m_rvtApp, family, sFamilyPath, m_strDirFamilyPath);
-                        if (famCreateObj.DoCreate(sFamilyFilePath) == false)
+                        if (famCreateObj.DoCreate(sTempFilePath) == false)
                             return false;
                     }
                     else
@@ -170,11 +170,11 @@ namespace FenleVio.VelleRa
         }
 
         /// <summary>
-        /// Puts the template path into sTempFailyName and returns the output path, which is always
+        /// Puts the template path into sTempFilePath and returns the output path, which is always
         /// built by BuildFamilyFilePath.
         /// </summary>
         protected string GetSysFamilyFilePath(FamilyType familyType, int
-            iVectorId, ref string sFamilyName, ref string sTempFailyName)
+            iVectorId, ref string sFamilyName, ref string sTempFilePath)
         {
             const string cstrSysFamilyPath = "\\sysFamily";
             string familyFolder = m_strDirFamilyPath + cstrSysFamilyPath;
@@ -226,7 +226,7 @@ namespace FenleVio.VelleRa
                     case 11110:
                     case 11111:
                     case 11201:
-                        sTempFailyName = familyFolder + "\\Girder_" + iVectorId.ToString() + ".rft";
+                        sTempFilePath = familyFolder + "\\Girder_" + iVectorId.ToString() + ".rft";
                         break;
                     case 10201:
                     case 10202:
@@ -241,7 +241,7 @@ namespace FenleVio.VelleRa
                     case 10211:
                         // These ids share the template of the id 100 lower. Example: 10205 uses
                         // Girder_10105.rft.
-                        sTempFailyName = familyFolder + "\\Girder_" + (iVectorId - 100).ToString() + ".rft";
+                        sTempFilePath = familyFolder + "\\Girder_" + (iVectorId - 100).ToString() + ".rft";
                         break;
                     case 10501:
                     case 10502:
@@ -256,7 +256,7 @@ namespace FenleVio.VelleRa
                     case 10511:
                         // These ids use the template of the id 100 higher. Example: 10505 uses
                         // Girder_10605.rft.
-                        sTempFailyName = familyFolder + "\\Girder_" + (iVectorId + 100).ToString() + ".rft";
+                        sTempFilePath = familyFolder + "\\Girder_" + (iVectorId + 100).ToString() + ".rft";
                         break;
                     case 20101:
                     case 20102:
@@ -285,12 +285,12 @@ namespace FenleVio.VelleRa
                     case 20305:
                     case 20306:
                     case 20307:
-                        sTempFailyName = familyFolder + "\\Pole_" + iVectorId.ToString() + ".rft";
+                        sTempFilePath = familyFolder + "\\Pole_" + iVectorId.ToString() + ".rft";
                         break;
                     case 20201:
                     case 20401:
                         // Both ids share one template file.
-                        sTempFailyName = familyFolder + "\\Pole_20101.rft";
+                        sTempFilePath = familyFolder + "\\Pole_20101.rft";
                         break;
                     //单扇平开木门
                     case 60101:
@@ -301,7 +301,7 @@ namespace FenleVio.VelleRa
                     case 60106:
                     case 60107:
                     case 60108:
-                        sTempFailyName = familyFolder + "\\单扇平开木门1.rft";
+                        sTempFilePath = familyFolder + "\\单扇平开木门1.rft";
                         break;
                     //固定窗
                     case 60201:
@@ -318,10 +318,10 @@ namespace FenleVio.VelleRa
                     case 60212:
                     case 60213:
                     case 60214:
-                    sTempFailyName = familyFolder + "\\固定窗.rft";
+                    sTempFilePath = familyFolder + "\\固定窗.rft";
                     break;
                  default:
-                    // An unlisted id is logged as a missing system family. sTempFailyName is left
+                    // An unlisted id is logged as a missing system family. sTempFilePath is left
                     // as passed in, and the output path is still returned.
                     CBimErrorMsgOpr.Instance().AddFamilyErrorInfo(null, "系统族缺少:" + iVectorId.ToString());
                     break;

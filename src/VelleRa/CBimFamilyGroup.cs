@@ -23,11 +23,11 @@ namespace FenleVio.VelleRa
         public CBimFamilyGroup(CBimComTypeInfo simComTypeInfo)
         {
             m_SimBimFailyArr = new List<CSimBimFamily>();
-            Int32 nFamilyType = simComTypeInfo.ComType;
+            Int32 nComType = simComTypeInfo.ComType;
 
             // Integer division drops the last two digits. For example, a ComType of 1234 becomes
             // 1200.
-            CComParmMacroDefine.ComType famType = (CComParmMacroDefine.ComType)((nFamilyType/100)*100);
+            CComParmMacroDefine.ComType famType = (CComParmMacroDefine.ComType)((nComType/100)*100);
             // A type matching none of ZHU, LIANG or MC adds nothing, which leaves SimBimFamilyArr
             // empty.
             if (CComParmMacroDefine.ComType.ZHU == famType)

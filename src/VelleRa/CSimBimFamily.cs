@@ -108,7 +108,7 @@ namespace FenleVio.VelleRa
             }
             // Components are grouped by vector ID, so the first one is taken as the entity info
             // for the whole family.
-            CBimComponentInfo bimCmpInfo = m_BimComponentInfoArr[0] as CBimComponentInfo;
+            CBimComponentInfo bimCmpInfo = m_BimComponentInfoArr[0];
             return bimCmpInfo.GetEntityInfo();
         }
     }

@@ -41,11 +41,11 @@ namespace FenleVio.VelleRa.JMAlignment
             IList<XYZ> values = ptSortSet.Values;
             for (int index = 0; index < values.Count; index++)
             {
-                XYZ one = values[index];
+                XYZ pt = values[index];
                 // Every plane runs over the padded Y range. With minY=-11 and maxY=13, the plane
                 // runs from Y=-11 to Y=13 whatever the point's own Y.
-                XYZ two = new XYZ(one.X, minY, one.Z);
-                XYZ three = new XYZ(one.X, maxY, one.Z);
+                XYZ ptBubble = new XYZ(pt.X, minY, pt.Z);
+                XYZ ptFree = new XYZ(pt.X, maxY, pt.Z);
 
                 // A point at X=0 reuses the template's centre plane instead of creating a new one,
                 // so that plane joins the dimension chain.
@@ -56,7 +56,7 @@ namespace FenleVio.VelleRa.JMAlignment
                     continue;
                 }
 
-                ReferencePlane refPlaneAdd = familyDoc.FamilyCreate.NewReferencePlane(two, three, XYZ.BasisZ, pViewPlan);
+                ReferencePlane refPlaneAdd = familyDoc.FamilyCreate.NewReferencePlane(ptBubble, ptFree, XYZ.BasisZ, pViewPlan);
                 // Names follow the sorted index plus one, so the index taken by the centre plane
                 // leaves a gap in the numbering.
                 refPlaneAdd.Name = "OffsetH_" + (index + 1).ToString();
@@ -125,9 +125,9 @@ namespace FenleVio.VelleRa.JMAlignment
             IList<XYZ> values = ptSortSet.Values;
             for (int index = 0; index < values.Count; index++)
             {
-                XYZ one = values[index];
-                XYZ two = new XYZ(minX, one.Y, one.Z);
-                XYZ three = new XYZ(maxX, one.Y, one.Z);
+                XYZ pt = values[index];
+                XYZ ptBubble = new XYZ(minX, pt.Y, pt.Z);
+                XYZ ptFree = new XYZ(maxX, pt.Y, pt.Z);
 
                 if (GeoFun.CompareDbl(keys[index], 0) == 0)
                 {
@@ -136,7 +136,7 @@ namespace FenleVio.VelleRa.JMAlignment
                     continue;
                 }
 
-                ReferencePlane refPlaneAdd = familyDoc.FamilyCreate.NewReferencePlane(two, three, XYZ.BasisZ, pViewPlan);
+                ReferencePlane refPlaneAdd = familyDoc.FamilyCreate.NewReferencePlane(ptBubble, ptFree, XYZ.BasisZ, pViewPlan);
                 refPlaneAdd.Name = "OffsetV_" + (index + 1).ToString();
                 refPlaneArr.Add(refPlaneAdd);
             }

@@ -30,16 +30,15 @@ namespace FenleVio.VelleRa.SysFamily
             CBimComParmInfo comParmInfo = bimComponetInfo.BimComParmInfo;
             string sB = "";
             string sB1 = "";
-            string sH1 = "";
+            string sH = "";
 
             comParmInfo.GetParmValue("B", ref sB);
             comParmInfo.GetParmValue("B1", ref sB1);
-            // The value read under "H" is kept in sH1 and written back to "H".
-            comParmInfo.GetParmValue("H", ref sH1);
+            comParmInfo.GetParmValue("H", ref sH);
             
             SetFamilyParmValue(famliyDoc.FamilyManager,"B", sB);
             SetFamilyParmValue(famliyDoc.FamilyManager, "B1", sB1);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H", sH1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H", sH);
             
 
             return false;

@@ -11,43 +11,43 @@ namespace FenleVio.VelleRa.SysFamily
         public override string GetTypeName(CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            string value4 = "";
+            string sB2 = "";
+            string sH1 = "";
+            string sH2 = "";
+            string sH3 = "";
             
-            parm_info.GetParmValue("B2", ref value1);
-            parm_info.GetParmValue("H1", ref value2);
-            parm_info.GetParmValue("H2", ref value3);
-            parm_info.GetParmValue("H3", ref value4);
+            parm_info.GetParmValue("B2", ref sB2);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("H2", ref sH2);
+            parm_info.GetParmValue("H3", ref sH3);
             // B1 and B3 are not read for the name; they are only written to the family below.
-            double dblB = Common.Unit.Calc(value1);
+            double dblB = Common.Unit.Calc(sB2);
             // Example: B2=400, H1=100, H2=500, H3=100 gives "400*700".
-            return dblB.ToString() + "*" + Common.Unit.Calc(value2 + "+" + value3 + "+" + value4).ToString();
+            return dblB.ToString() + "*" + Common.Unit.Calc(sH1 + "+" + sH2 + "+" + sH3).ToString();
         }
 
         protected override bool DoCreate_SimFamilyType(Document famliyDoc, CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            string value4 = "";
-            string value5 = "";
-            string value6 = "";
-            parm_info.GetParmValue("B1", ref value1);
-            parm_info.GetParmValue("H1", ref value2);
-            parm_info.GetParmValue("B2", ref value3);
-            parm_info.GetParmValue("H2", ref value4);
-            parm_info.GetParmValue("B3", ref value5);
-            parm_info.GetParmValue("H3", ref value6);
+            string sB1 = "";
+            string sH1 = "";
+            string sB2 = "";
+            string sH2 = "";
+            string sB3 = "";
+            string sH3 = "";
+            parm_info.GetParmValue("B1", ref sB1);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("B2", ref sB2);
+            parm_info.GetParmValue("H2", ref sH2);
+            parm_info.GetParmValue("B3", ref sB3);
+            parm_info.GetParmValue("H3", ref sH3);
             // All six values are copied to family parameters of the same names.
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", value1);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", value2);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", value3);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", value4);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B3", value5);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H3", value6);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", sB1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", sH1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", sB2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", sH2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B3", sB3);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H3", sH3);
             return false;
         }
 

@@ -12,35 +12,34 @@ namespace FenleVio.VelleRa.SysFamily
         public override string GetTypeName(CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value = "";
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            parm_info.GetParmValue("B1", ref value);
-            parm_info.GetParmValue("H1", ref value1);
-            parm_info.GetParmValue("B2", ref value2);
-            parm_info.GetParmValue("H2", ref value3);
+            string sB1 = "";
+            string sH1 = "";
+            string sB2 = "";
+            string sH2 = "";
+            parm_info.GetParmValue("B1", ref sB1);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("B2", ref sB2);
+            parm_info.GetParmValue("H2", ref sH2);
             // The sum is a double, so ToString follows the current culture's number format.
-            double dblB = Common.Unit.Calc(value + "+" + value2);
-            return dblB.ToString() + "*" + Common.Unit.Calc(value1 + "+" + value3).ToString();
+            double dblB = Common.Unit.Calc(sB1 + "+" + sB2);
+            return dblB.ToString() + "*" + Common.Unit.Calc(sH1 + "+" + sH2).ToString();
         }
 
         protected override bool DoCreate_SimFamilyType(Document famliyDoc, CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value = "";
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            parm_info.GetParmValue("B1", ref value);
-            parm_info.GetParmValue("H1", ref value1);
-            parm_info.GetParmValue("B2", ref value2);
-            parm_info.GetParmValue("H2", ref value3);
-            // value through value3 hold B1, H1, B2 and H2 in that order, matching the reads above.
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", value);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", value1);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", value2);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", value3);
+            string sB1 = "";
+            string sH1 = "";
+            string sB2 = "";
+            string sH2 = "";
+            parm_info.GetParmValue("B1", ref sB1);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("B2", ref sB2);
+            parm_info.GetParmValue("H2", ref sH2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", sB1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", sH1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", sB2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", sH2);
             return false;
         }
 

@@ -12,12 +12,12 @@ namespace FenleVio.VelleRa.SysFamily
         public override string GetTypeName(CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value = "";
-            string value1 = "";
-            parm_info.GetParmValue("B", ref value);
-            parm_info.GetParmValue("H", ref value1);
+            string strB = "";
+            string strH = "";
+            parm_info.GetParmValue("B", ref strB);
+            parm_info.GetParmValue("H", ref strH);
             // Example: B=800, H=400 gives "800*400".
-            return value + "*" + value1;
+            return strB + "*" + strH;
         }
 
         protected override bool DoCreate_SimFamilyType(Document famliyDoc, CBimComponentInfo bimComponetInfo)

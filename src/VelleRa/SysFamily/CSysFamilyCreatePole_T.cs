@@ -12,40 +12,38 @@ namespace FenleVio.VelleRa.SysFamily
         public override string GetTypeName(CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value = "";
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            string value4 = "";
-            parm_info.GetParmValue("B1", ref value);
-            parm_info.GetParmValue("B2", ref value1);
+            string sB1 = "";
+            string sB2 = "";
+            string sB = "";
+            string sH1 = "";
+            string sH2 = "";
+            parm_info.GetParmValue("B1", ref sB1);
+            parm_info.GetParmValue("B2", ref sB2);
             // B is the third width term here, but it is the first read in DoCreate_SimFamilyType.
-            parm_info.GetParmValue("B", ref value2);
-            parm_info.GetParmValue("H1", ref value3);
-            parm_info.GetParmValue("H2", ref value4);
-            double dB = Common.Unit.Calc(value + "+" + value1 + "+" + value2);
-            return dB.ToString() + "*" + Common.Unit.Calc(value3 + "+" + value4).ToString();
+            parm_info.GetParmValue("B", ref sB);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("H2", ref sH2);
+            double dB = Common.Unit.Calc(sB1 + "+" + sB2 + "+" + sB);
+            return dB.ToString() + "*" + Common.Unit.Calc(sH1 + "+" + sH2).ToString();
         }
         protected override bool DoCreate_SimFamilyType(Document famliyDoc, CBimComponentInfo bimComponetInfo)
         {
             CBimComParmInfo parm_info = bimComponetInfo.BimComParmInfo;
-            string value = "";
-            string value1 = "";
-            string value2 = "";
-            string value3 = "";
-            string value4 = "";
-            // The valueN slots hold different keys than in GetTypeName: here value is B, value1 is
-            // B1 and value2 is H1.
-            parm_info.GetParmValue("B", ref value);
-            parm_info.GetParmValue("B1", ref value1);
-            parm_info.GetParmValue("H1", ref value2);
-            parm_info.GetParmValue("B2", ref value3);
-            parm_info.GetParmValue("H2", ref value4);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B", value);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", value1);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", value2);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", value3);
-            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", value4);
+            string sB = "";
+            string sB1 = "";
+            string sH1 = "";
+            string sB2 = "";
+            string sH2 = "";
+            parm_info.GetParmValue("B", ref sB);
+            parm_info.GetParmValue("B1", ref sB1);
+            parm_info.GetParmValue("H1", ref sH1);
+            parm_info.GetParmValue("B2", ref sB2);
+            parm_info.GetParmValue("H2", ref sH2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B", sB);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B1", sB1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H1", sH1);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "B2", sB2);
+            SetFamilyParmValue(famliyDoc.FamilyManager, "H2", sH2);
             return false;
         }
 
